@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GameAmbience1 : MonoBehaviour
+public class GameAmbience : MonoBehaviour
 {
     /// <summary>
     /// One ambience sound with three volume factors multiplied together, plus a set of named

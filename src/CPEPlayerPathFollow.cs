@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+public class CPEPlayerPathFollow : MonoBehaviour
+{
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+public enum ItemType
+{
+	Headgear,
+	UpperBody,
+	LowerBody,
+	Footgear,
+	HeadGear,
+}

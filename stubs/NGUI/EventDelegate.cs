@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+	public EventDelegate(EventDelegate.Callback call) { }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+public class UIButton : UIButtonColor
+{
+	public bool isEnabled { get; set; }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+public class UIInput : MonoBehaviour
+{
+	public delegate char OnValidate(string text, int charIndex, char addedChar);
+	public UIInput.OnValidate onValidate;
+	public List<EventDelegate> onChange;
+	public void UpdateLabel() { throw new NotImplementedException(); }
+}

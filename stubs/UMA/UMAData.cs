@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UMA;
+using RootMotion.FinalIK;
+using Object = UnityEngine.Object;
+
+namespace UMA
+{
+	public class UMAData : MonoBehaviour
+	{
+	}
+}
