@@ -6,6 +6,7 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		public Bounds bounds { get; }
 		public bool enabled { get; set; }
 		public bool isTrigger { get; set; }
 	}

@@ -5,6 +5,7 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public class Coroutine : YieldInstruction { }
 	public class Texture2D : Object { }
+	public struct Bounds { public Vector3 center { get; set; } }
 }
 
 namespace UnityEngine.Rendering

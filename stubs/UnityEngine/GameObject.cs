@@ -6,6 +6,9 @@ namespace UnityEngine
 {
 	public class GameObject : Object
 	{
+		public bool activeInHierarchy { get; }
+		public T GetComponentInChildren<T>() { throw new NotImplementedException(); }
+		public void SendMessage(string methodName) { throw new NotImplementedException(); }
 		public GameObject(string name) { }
 		public GameObject(string name, params Type[] components) { }
 		public Transform transform { get; set; }

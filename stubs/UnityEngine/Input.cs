@@ -6,6 +6,10 @@ namespace UnityEngine
 {
 	public class Input
 	{
+		// Host side: the key is down for the next frame only.
+		public static void SimulateKeyDown(KeyCode key) { throw new NotImplementedException(); }
+		// Host side: mouse button down or up at a screen position, for the next frame only.
+		public static void SimulateMouse(int button, bool down, Vector3 position) { throw new NotImplementedException(); }
 		public static bool GetMouseButtonDown(int button) { throw new NotImplementedException(); }
 		public static bool GetMouseButtonUp(int button) { throw new NotImplementedException(); }
 		public static bool GetKeyDown(KeyCode key) { throw new NotImplementedException(); }

@@ -1,0 +1,100 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+// The host's commands: each drives the engine stand-in the way a player's input would.
+public static class Commands
+{
+	public static bool quitting;
+
+	public static string Execute(string line)
+	{
+		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		switch (parts[0])
+		{
+			case "":
+				return "";
+			case "click":
+				{
+					GameObject go = GameObject.Find(arg);
+					if (go == null)
+						return "no active object " + arg + "\n";
+					UIButton button = go.GetComponent<UIButton>();
+					Collider collider = go.GetComponent<Collider>();
+					if ((button != null && !button.isEnabled) || (collider != null && !collider.enabled))
+						return arg + " is disabled\n";
+					go.SendMessage("OnClick");
+					PlayerLoop.Frame();
+					return "";
+				}
+			case "tap":
+				{
+					GameObject go = GameObject.Find(arg);
+					if (go == null)
+						return "no active object " + arg + "\n";
+					Collider collider = go.GetComponentInChildren<Collider>();
+					Vector3 point = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
+					Input.SimulateMouse(0, true, point);
+					PlayerLoop.Frame();
+					Input.SimulateMouse(0, false, point);
+					PlayerLoop.Frame();
+					return "";
+				}
+			case "key":
+				Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+				PlayerLoop.Frame();
+				return "";
+			case "type":
+				{
+					string[] nameText = arg.Split(new[] { ' ' }, 2);
+					GameObject go = GameObject.Find(nameText[0]);
+					UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+					if (input == null)
+						return "no active input " + nameText[0] + "\n";
+					foreach (char c in nameText.Length > 1 ? nameText[1] : "")
+						input.TypeCharacter(c);
+					PlayerLoop.Frame();
+					return "";
+				}
+			case "wait":
+				PlayerLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				return "";
+			case "dump":
+				return Dump();
+			case "scene":
+				Application.LoadLevel(arg);
+				PlayerLoop.Frame();
+				return "";
+			case "quit":
+				Application.Quit();
+				quitting = true;
+				return "";
+			default:
+				return "unknown command " + parts[0] + "\n";
+		}
+	}
+
+	// The screen: the loaded scene, the open popups and every active label with its text.
+	public static string Dump()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
+		foreach (GameObject go in PlayerLoop.SceneObjects().Where(g => g != null && g.activeInHierarchy))
+		{
+			if (go.name.EndsWith("Popup", StringComparison.OrdinalIgnoreCase))
+				sb.Append("popup: ").Append(PathOf(go.transform)).Append('\n');
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				sb.Append(PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// Marks a static method that builds a scene's objects, as Unity would load them from the scene file.
+[AttributeUsage(AttributeTargets.Method)]
+public class SceneAttribute : Attribute
+{
+	public readonly string name;
+	public SceneAttribute(string name) { this.name = name; }
+}
+
+// Marks a static method that builds a prefab for Resources.Load; it may take the path as its argument.
+[AttributeUsage(AttributeTargets.Method)]
+public class PrefabAttribute : Attribute
+{
+	public readonly string[] paths;
+	public PrefabAttribute(params string[] paths) { this.paths = paths; }
+}
+
+public static partial class Scenes
+{
+	// Registers every [Scene] builder and [Prefab] factory of this program with the engine stand-in.
+	public static void RegisterAll()
+	{
+		foreach (MethodInfo method in typeof(Scenes).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+		{
+			MethodInfo m = method;
+			SceneAttribute scene = m.GetCustomAttribute<SceneAttribute>();
+			if (scene != null)
+				PlayerLoop.RegisterScene(scene.name, () => m.Invoke(null, null));
+			PrefabAttribute prefab = m.GetCustomAttribute<PrefabAttribute>();
+			if (prefab != null)
+				foreach (string path in prefab.paths)
+				{
+					string p = path;
+					PlayerLoop.RegisterPrefab(p, () => (GameObject)m.Invoke(null, m.GetParameters().Length == 1 ? new object[] { p } : null));
+				}
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Base of every test: a fresh engine with the host's scenes, its own PlayerPrefs file and a seeded Random.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string prefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".playerprefs.txt");
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsPath);
+		Restart();
+		UnityEngine.Random.InitState(1);
+	}
+
+	// A new run of the program: the engine and the game's lazy singletons start over; PlayerPrefs stay.
+	protected void Restart()
+	{
+		PlayerLoop.Reset();
+		foreach (Type type in typeof(CharacterData).Assembly.GetTypes())
+		{
+			PropertyInfo property = type.GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			if (property != null && property.CanWrite && !type.ContainsGenericParameters)
+				property.SetValue(null, null);
+		}
+		Commands.quitting = false;
+		Scenes.RegisterAll();
+	}
+
+	protected static string Run(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+			output += Commands.Execute(command);
+		return output;
+	}
+
+	public void Dispose()
+	{
+		PlayerLoop.Reset();
+		File.Delete(prefsPath);
+	}
+}
