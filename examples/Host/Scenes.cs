@@ -11,6 +11,14 @@ public class SceneAttribute : Attribute
 	public SceneAttribute(string name) { this.name = name; }
 }
 
+// Marks a static method that adds its part of a scene's objects after that scene's [Scene] builder.
+[AttributeUsage(AttributeTargets.Method)]
+public class ScenePartAttribute : Attribute
+{
+	public readonly string name;
+	public ScenePartAttribute(string name) { this.name = name; }
+}
+
 // Marks a static method that builds a prefab for Resources.Load; it may take the path as its argument.
 [AttributeUsage(AttributeTargets.Method)]
 public class PrefabAttribute : Attribute
@@ -24,12 +32,21 @@ public static partial class Scenes
 	// Registers every [Scene] builder and [Prefab] factory of this program with the engine stand-in.
 	public static void RegisterAll()
 	{
-		foreach (MethodInfo method in typeof(Scenes).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+		MethodInfo[] methods = typeof(Scenes).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).OrderBy(m => m.DeclaringType.Name + "." + m.Name).ToArray();
+		foreach (MethodInfo method in methods)
 		{
 			MethodInfo m = method;
 			SceneAttribute scene = m.GetCustomAttribute<SceneAttribute>();
 			if (scene != null)
-				PlayerLoop.RegisterScene(scene.name, () => m.Invoke(null, null));
+			{
+				MethodInfo[] parts = methods.Where(p => p.GetCustomAttribute<ScenePartAttribute>()?.name == scene.name).ToArray();
+				PlayerLoop.RegisterScene(scene.name, () =>
+				{
+					m.Invoke(null, null);
+					foreach (MethodInfo part in parts)
+						part.Invoke(null, null);
+				});
+			}
 			PrefabAttribute prefab = m.GetCustomAttribute<PrefabAttribute>();
 			if (prefab != null)
 				foreach (string path in prefab.paths)
