@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// Marks a battle character's chest receiver (UMACharacterGameScene adds it); no member of it is used.
+/// </summary>
 public class AIBaseSensor : MonoBehaviour
 {
 }

@@ -1,12 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+/// <summary>
+/// Listing singleton that the main menu drops (instance = null) when the player's data is deleted,
+/// so that it is built again on next use. It holds no rows yet: nothing reads from it.
+/// </summary>
 public class AttackListingData
 {
-	public static AttackListingData instance { get; set; }
+	private static AttackListingData _instance = null;
+	public static AttackListingData instance {
+		get { return _instance ?? (_instance = new AttackListingData ()); }
+		set { _instance = value; }
+	}
 }

@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// Looked up by SpawnManager in a property nothing reads; no member of it is used.
+/// </summary>
 public class CPEPlayerPathFollow : MonoBehaviour
 {
 }

@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace Utilities
 {
+	/// <summary>
+	/// The in-house base behaviour that MonoSingleton&lt;T&gt; builds on; it adds nothing to
+	/// MonoBehaviour that the game uses.
+	/// </summary>
 	public class EMonoBehaviour : MonoBehaviour
 	{
 	}

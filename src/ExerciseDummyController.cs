@@ -1,11 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// Marks the exercise dummy: UMACharacterExercise adds it after copying the blueprint's IK, hit
+/// reaction, capsule and rigidbody. Nothing reads any member of it, so it has no behaviour.
+/// </summary>
 public class ExerciseDummyController : MonoBehaviour
 {
 }

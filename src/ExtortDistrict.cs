@@ -1,20 +1,64 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// One district of the extortion map. Its button raises OnExtort; while its cooldown runs the button is
+/// hidden and the label counts down the time left.
+/// </summary>
 public class ExtortDistrict : MonoBehaviour
 {
 	public event Action<ExtortDistrict> OnExtort;
-	public bool isUnlocked { get; set; }
+
+	public string districtName;
+	/// <summary>
+	/// Percentage 0-100.
+	/// </summary>
+	public float successRate;
+	/// <summary>
+	/// Hours.
+	/// </summary>
+	public float cooldownDuration;
+	public int cashReward;
+	public UIButton extortButton;
+	public UILabel cooldownLabel;
+
 	public DateTime cooldownTime { get; set; }
-	public string districtName { get; set; }
-	public float successRate { get; set; }
-	public float cooldownDuration { get; set; }
-	public bool onCooldown { get; set; }
-	public UIButton extortButton { get; set; }
-	public int CashReward() { throw new NotImplementedException(); }
+
+	/// <summary>
+	/// Unlocking shows the district on the map.
+	/// </summary>
+	public bool isUnlocked {
+		set { gameObject.SetActive(value); }
+	}
+
+	public bool onCooldown {
+		get { return DateTime.Now < cooldownTime; }
+	}
+
+	public int CashReward()
+	{
+		return cashReward;
+	}
+
+	void Update()
+	{
+		bool cooling = onCooldown;
+
+		extortButton.gameObject.SetActive(!cooling);
+		cooldownLabel.gameObject.SetActive(cooling);
+
+		if (cooling)
+		{
+			TimeSpan left = cooldownTime - DateTime.Now;
+			cooldownLabel.text = string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
+		}
+	}
+
+	public void OnClickExtort()
+	{
+		if (OnExtort != null)
+		{
+			OnExtort(this);
+		}
+	}
 }

@@ -237,6 +237,12 @@ public class GameAmbience : MonoBehaviour
 
     public void Play(Stage stage)
     {
+        foreach (Audio audio in this.ambienceAudioMap.Values)
+        {
+            audio.currentAveragePeriodKey = stage.period;
+            if (audio.loop) this.currentLoopingAmbience = audio;
+            else this.StartCoroutine(this.StartEnvironmentAmbience(audio));
+        }
     }
 
     /// <summary>

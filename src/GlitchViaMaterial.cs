@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// SpawnManager adds it when missing (in a property nothing reads); no member of it is used.
+/// </summary>
 public class GlitchViaMaterial : MonoBehaviour
 {
 }

@@ -255,7 +255,7 @@ public class HalloweenEvent : MonoBehaviour
 
 		// Item types other than these four leave the sprite null.
 		Sprite itemStatusSprite = null;
-		if(receivedItem.type == ItemType.HeadGear) 
+		if(receivedItem.type == ItemType.Headgear) 
         {
 			itemStatusSprite = Resources.Load<Sprite>("Textures/UI/Headgear/" + receivedItem.shopSpriteName);
 		} 

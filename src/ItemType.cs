@@ -1,16 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+/// <summary>
+/// Equipment slots. Values must stay 0..5 without gaps: CharacterData builds its six item slots
+/// from them, and the names are saved as slot keys.
+/// </summary>
 public enum ItemType
 {
-	Headgear,
+	Headgear = 0,
 	UpperBody,
 	LowerBody,
 	Footgear,
-	HeadGear,
+	Handgear,
+	Accessory
 }

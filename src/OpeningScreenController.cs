@@ -14,7 +14,7 @@ public class OpeningScreenController : MonoBehaviour {
 	public UI2DSprite loadPercent;
 	
 	private PlayerDataController _pdataController;
-	protected PlayerDataController pdataController { get { return _pdataController; } }
+	protected PlayerDataController pdataController { get { return _pdataController ?? (_pdataController = PlayerDataController.instance); } }
 	private bool tapped = true;
 
 	// Use this for initialization
@@ -85,5 +85,6 @@ public class OpeningScreenController : MonoBehaviour {
 			loadPercent.alpha -= deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
+		tapped = false;
 	}
 }

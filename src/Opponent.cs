@@ -1,12 +1,12 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// The other player of a multiplayer match and the team they fight with.
+/// </summary>
 public class Opponent
 {
-	public List<CharacterData> team { get; set; }
+	List<CharacterData> _team;
+	public List<CharacterData> team {
+		get { return _team ?? (_team = new List<CharacterData> ()); }
+	}
 }

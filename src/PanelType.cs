@@ -1,11 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+/// <summary>
+/// The main menu's open panel; only None is used.
+/// </summary>
 public enum PanelType
 {
 	None,

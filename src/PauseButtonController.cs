@@ -1,12 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// The battle's pause button; its object starts active so that it registers.
+/// </summary>
 public class PauseButtonController : MonoBehaviour
 {
-	public static PauseButtonController instance { get; set; }
+	public static PauseButtonController instance { get; private set; }
+
+	void Awake()
+	{
+		instance = this;
+	}
 }

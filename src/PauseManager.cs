@@ -1,13 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
-public class PauseManager
+/// <summary>
+/// Holds the battle's pause button, hidden by SpawnManager during intros and at the end.
+/// </summary>
+public class PauseManager : MonoBehaviour
 {
-	public static PauseManager instance { get; set; }
-	public GameObject pauseButton { get; set; }
+	public static PauseManager instance { get; private set; }
+
+	public GameObject pauseButton;
+
+	void Awake()
+	{
+		instance = this;
+	}
 }

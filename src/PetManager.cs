@@ -1,14 +1,26 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
-public class PetManager
+/// <summary>
+/// The pet store of the main menu: shows and hides its panel.
+/// </summary>
+public class PetManager : MonoBehaviour
 {
 	public static PetManager instance { get; set; }
-	public void ShowPetPanel() { throw new NotImplementedException(); }
-	public void HidePetPanel() { throw new NotImplementedException(); }
+
+	public GameObject petPanel;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public void ShowPetPanel()
+	{
+		petPanel.SetActive(true);
+	}
+
+	public void HidePetPanel()
+	{
+		petPanel.SetActive(false);
+	}
 }

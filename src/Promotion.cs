@@ -1,11 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+/// <summary>
+/// A promotion offered to the player: while one is current the store shows its gold sales.
+/// </summary>
 public class Promotion
 {
 }

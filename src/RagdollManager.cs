@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+/// <summary>
+/// Only the type of UMACharacter's ragdollManager field, which nothing assigns or reads: the battle
+/// body's ragdoll parts are built by UMACharacterGameScene itself.
+/// </summary>
 public class RagdollManager
 {
 }

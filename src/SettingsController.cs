@@ -1,12 +1,61 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// The settings popup. Each of the sound (SFX) and music (BGM) switches is a pair of buttons, one
+/// shown at a time: the "on" button while it is on (tapping it switches it off) and the "off" button
+/// while it is off. The popup opens on the saved settings; SaveSettings saves what it shows, under
+/// the keys AudioManager reads.
+/// </summary>
 public class SettingsController : MonoBehaviour
 {
-	public void SaveSettings() { throw new NotImplementedException(); }
+	private const string SFX_ON_KEY = "SFXOn";
+	private const string BGM_ON_KEY = "BGMOn";
+
+	public GameObject sfxOn;
+	public GameObject sfxOff;
+	public GameObject bgmOn;
+	public GameObject bgmOff;
+
+	private bool isSFXOn;
+	private bool isBGMOn;
+
+	private SaveData _saveData;
+	protected SaveData saveData {
+		get { return _saveData ?? (_saveData = SaveData.instance); }
+	}
+
+	void OnEnable()
+	{
+		isSFXOn = saveData.GetInt(SFX_ON_KEY, 1) == 1;
+		isBGMOn = saveData.GetInt(BGM_ON_KEY, 1) == 1;
+		ShowSwitches();
+	}
+
+	/// <summary>Run by the SFX buttons after they have switched the sound.</summary>
+	public void SwitchSFX()
+	{
+		isSFXOn = !isSFXOn;
+		ShowSwitches();
+	}
+
+	/// <summary>Run by the BGM buttons after they have switched the music.</summary>
+	public void SwitchBGM()
+	{
+		isBGMOn = !isBGMOn;
+		ShowSwitches();
+	}
+
+	public void SaveSettings()
+	{
+		saveData.SetInt(SFX_ON_KEY, isSFXOn ? 1 : 0);
+		saveData.SetInt(BGM_ON_KEY, isBGMOn ? 1 : 0);
+	}
+
+	void ShowSwitches()
+	{
+		sfxOn.SetActive(isSFXOn);
+		sfxOff.SetActive(!isSFXOn);
+		bgmOn.SetActive(isBGMOn);
+		bgmOff.SetActive(!isBGMOn);
+	}
 }

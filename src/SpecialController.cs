@@ -1,13 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
-public class SpecialController
+/// <summary>
+/// The special attack's glow around the fighting member; SpawnManager turns it off during intros.
+/// </summary>
+public class SpecialController : MonoBehaviour
 {
-	public bool enableSpecialGlowEmission { get; set; }
-	public ParticleSystem specialGlowEffect { get; set; }
+	public ParticleSystem specialGlowEffect;
+
+	private bool _enableSpecialGlowEmission = true;
+	public bool enableSpecialGlowEmission {
+		get { return _enableSpecialGlowEmission; }
+		set { specialGlowEffect.enableEmission = _enableSpecialGlowEmission = value; }
+	}
 }

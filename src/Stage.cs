@@ -1,15 +1,42 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
+using System.Globalization;
 
+/// <summary>
+/// One row of StageListing: the battle scene to load, who is fought there and what a win gives.
+/// </summary>
 public class Stage
 {
-	public string sceneName { get; set; }
-	public int enemyCount { get; set; }
-	public bool isLeader { get; set; }
-	public int areaIndex { get; set; }
+	public Stage(string[] cells)
+	{
+		sceneName = cells[0];
+		districtName = cells[1];
+		stageName = cells[2];
+		enemyCount = int.Parse(cells[3], CultureInfo.InvariantCulture);
+		isLeader = bool.Parse(cells[4]);
+		areaIndex = int.Parse(cells[5], CultureInfo.InvariantCulture);
+		period = cells[6];
+		gangModelName = cells[7];
+		enemyLevel = int.Parse(cells[8], CultureInfo.InvariantCulture);
+		xp = float.Parse(cells[9], CultureInfo.InvariantCulture);
+		cash = int.Parse(cells[10], CultureInfo.InvariantCulture);
+	}
+
+	public string sceneName { get; private set; }
+	// Typed by IntroSequenceManager when the stage starts.
+	public string districtName { get; private set; }
+	public string stageName { get; private set; }
+	// Every enemy fought, the leader included; at least 2, so that the first 30 % wave is not empty.
+	public int enemyCount { get; private set; }
+	// The last enemy is the rival gang's leader, and the last wave brings him in.
+	public bool isLeader { get; private set; }
+	// District index; enemies grow 5 % stronger per area.
+	public int areaIndex { get; private set; }
+	// The ambience's average-period key (a header of AmbienceListing after its '-').
+	public string period { get; private set; }
+	// Model of the rival gang's leader; the other enemies are minions of that gang.
+	public string gangModelName { get; private set; }
+	public int enemyLevel { get; private set; }
+	// Given to every fighter of the team on a win, with the cash to the player.
+	public float xp { get; private set; }
+	public int cash { get; private set; }
 }

@@ -1,13 +1,35 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
+/// <summary>
+/// The call to fight at the end of the first wave's intro. Its object stays active with the call
+/// hidden, and deactivates itself when the call has gone.
+/// </summary>
 public class StageEntrance : MonoBehaviour
 {
-	public void StartTransitionIn() { throw new NotImplementedException(); }
-	public void StartTransitionOut() { throw new NotImplementedException(); }
+	const float OUT_TIME = 0.5f;
+
+	public GameObject entranceObjects;
+	public UILabel fightLabel;
+
+	public void StartTransitionIn()
+	{
+		fightLabel.text = Localization.Get("Fight");
+		entranceObjects.SetActive(true);
+	}
+
+	public void StartTransitionOut()
+	{
+		StartCoroutine(TransitionOutCoroutine());
+	}
+
+	private IEnumerator TransitionOutCoroutine()
+	{
+		for (float t = 0f; (t += Time.deltaTime) < OUT_TIME; ) {
+			yield return null;
+		}
+
+		entranceObjects.SetActive(false);
+		gameObject.SetActive(false);
+	}
 }

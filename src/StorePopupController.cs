@@ -1,13 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
-public class StorePopupController
+/// <summary>
+/// The store popup: its gold sale tags show while a promotion is current.
+/// </summary>
+public class StorePopupController : MonoBehaviour
 {
 	public static StorePopupController instance { get; set; }
-	public void EnableGoldSales(bool enable) { throw new NotImplementedException(); }
+
+	public GameObject[] goldSaleItems;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public void EnableGoldSales(bool enable)
+	{
+		for (int i = 0; i < goldSaleItems.Length; i++) {
+			goldSaleItems[i].SetActive(enable);
+		}
+	}
 }

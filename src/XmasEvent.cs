@@ -252,7 +252,7 @@ public class XmasEvent : MonoBehaviour
 
 		// Item types other than these four leave the sprite null.
 		Sprite itemStatusSprite = null;
-		if(receivedItem.type == ItemType.HeadGear) {
+		if(receivedItem.type == ItemType.Headgear) {
 			itemStatusSprite = Resources.Load<Sprite>("Textures/UI/Headgear/" + receivedItem.shopSpriteName);
 		} else if(receivedItem.type == ItemType.UpperBody) {
 			itemStatusSprite = Resources.Load<Sprite>("Textures/UI/UpperBody/" + receivedItem.shopSpriteName);

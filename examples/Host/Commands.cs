@@ -77,7 +77,8 @@ public static class Commands
 		}
 	}
 
-	// The screen: the loaded scene, the open popups and every active label with its text.
+	// The screen: the loaded scene, the open popups, every active label with its text and every active
+	// slider or progress bar with its value.
 	public static string Dump()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -89,6 +90,9 @@ public static class Commands
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				sb.Append(PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			if (bar != null)
+				sb.Append(PathOf(go.transform)).Append(": ").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture)).Append('\n');
 		}
 		return sb.ToString();
 	}

@@ -1,10 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for a camera path point component (origin unclear): only looked up, holds nothing.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class CameraPath : MonoBehaviour
 {

@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for Unity's Standard Assets GrayscaleEffect image effect: only switched on and off
+// (nothing is drawn here).
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class GrayscaleEffect : MonoBehaviour
 {

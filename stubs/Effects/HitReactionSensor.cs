@@ -1,10 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for a hit reaction sensor component (origin unclear): only copied, holds nothing.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class HitReactionSensor : MonoBehaviour
 {

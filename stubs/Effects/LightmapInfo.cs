@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for S3Lightmaps' LightmapInfo (a lightmapping asset): whether a renderer has baked
+// lightmap data.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace S3Lightmaps
 {

@@ -1,12 +1,12 @@
-using System;
+// Stand-in for a lightmap re-binding component (a lightmapping asset): no lightmaps here, so
+// binding takes one frame and does nothing.
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class LightmapLink : MonoBehaviour
 {
-	public IEnumerator BindInfo() { throw new NotImplementedException(); }
+	public IEnumerator BindInfo()
+	{
+		yield return null;
+	}
 }

@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for a modified copy of Standard Assets' ProtectCameraFromWallClip: holds the
+// first-person distance and mode (no wall checks here).
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class ProtectCameraFromWallClip : MonoBehaviour
 {

@@ -1,13 +1,10 @@
+// Stand-in for FinalIK's RootMotion.BipedReferences: the bones a biped IK rig works on.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace RootMotion
 {
+	[Serializable]
 	public class BipedReferences
 	{
 		public Transform root;

@@ -1,15 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FinalIK's FullBodyBipedIK: the full-body IK rig; here it only holds its bone
+// references (no solving).
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace RootMotion.FinalIK
 {
 	public class FullBodyBipedIK : MonoBehaviour
 	{
-		public BipedReferences references;
+		public BipedReferences references = new BipedReferences();
 	}
 }

@@ -1,10 +1,7 @@
+// Stand-in for FinalIK's demo HitReaction (RootMotion.FinalIK.Demos): the hit points of a body
+// and the bones each one moves; here it only holds them (no reaction is played).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace RootMotion.FinalIK.Demos
 {
@@ -12,10 +9,14 @@ namespace RootMotion.FinalIK.Demos
 	{
 		public FullBodyBipedIK ik;
 		public HitReaction.HitPoint[] hitPoints;
+
+		[Serializable]
 		public class HitPoint
 		{
 			public Transform transform;
 			public HitReaction.HitPoint.BoneLink[] boneLinks;
+
+			[Serializable]
 			public class BoneLink
 			{
 				public Transform transform;

@@ -1,12 +1,25 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's TweenAlpha: fades the UIWidget or UIPanel on its object.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class TweenAlpha : UITweener
 {
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha) { throw new NotImplementedException(); }
+	float _from;
+	float _to;
+	UIRect _rect;
+
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+	{
+		TweenAlpha tween = go.GetComponent<TweenAlpha>() ?? go.AddComponent<TweenAlpha>();
+		tween._rect = go.GetComponent<UIRect>();
+		tween._from = tween._rect != null ? tween._rect.alpha : alpha;
+		tween._to = alpha;
+		tween.Play(duration);
+		return tween;
+	}
+
+	protected override void Apply(float factor)
+	{
+		if (_rect != null)
+			_rect.alpha = factor >= 1f ? _to : Mathf.Lerp(_from, _to, factor);
+	}
 }

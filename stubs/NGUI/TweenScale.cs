@@ -1,12 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's TweenScale: scales its object's local scale.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class TweenScale : UITweener
 {
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { throw new NotImplementedException(); }
+	Vector3 _from;
+	Vector3 _to;
+
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+	{
+		TweenScale tween = go.GetComponent<TweenScale>() ?? go.AddComponent<TweenScale>();
+		tween._from = go.transform.localScale;
+		tween._to = scale;
+		tween.Play(duration);
+		return tween;
+	}
+
+	protected override void Apply(float factor)
+	{
+		transform.localScale = factor >= 1f ? _to : Vector3.Lerp(_from, _to, factor);
+	}
 }

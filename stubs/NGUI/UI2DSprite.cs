@@ -1,12 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UI2DSprite: a widget drawing a Unity Sprite.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UI2DSprite : UIBasicSprite
 {
 	public Sprite sprite2D { get; set; }
+
+	// The sprite's own size in pixels.
+	public override void MakePixelPerfect()
+	{
+		if (sprite2D != null)
+			SetSize(Mathf.RoundToInt(sprite2D.rect.width), Mathf.RoundToInt(sprite2D.rect.height));
+	}
 }

@@ -1,12 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIButtonColor: the color a button shows when idle.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UIButtonColor : UIWidgetContainer
 {
-	public Color defaultColor { get; set; }
+	public Color defaultColor { get; set; } = Color.white;
 }

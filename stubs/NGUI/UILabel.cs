@@ -1,13 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UILabel: a widget showing a text.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UILabel : UIWidget
 {
-	public string text { get; set; }
-	public int fontSize { get; set; }
+	public string text { get; set; } = "";
+	public int fontSize { get; set; } = 16;
 }

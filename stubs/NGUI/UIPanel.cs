@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIPanel: the container of widgets; its alpha is kept within 0..1.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UIPanel : UIRect
 {
-	public float alpha { get; set; }
+	float _alpha = 1f;
+
+	public override float alpha { get { return _alpha; } set { _alpha = Mathf.Clamp01(value); } }
 }

@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIProgressBar: a bar whose value is kept within 0..1.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UIProgressBar : UIWidgetContainer
 {
-	public float value { get; set; }
+	float _value = 1f;
+
+	public float value { get { return _value; } set { _value = Mathf.Clamp01(value); } }
 }

@@ -1,11 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+// Stand-in for NGUI's UISlider: a progress bar the player can drag (only the value is used).
 public class UISlider : UIProgressBar
 {
 }

@@ -1,12 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+// Stand-in for Photon PUN's PhotonNetwork: no game server here, the client is always offline.
 public class PhotonNetwork
 {
-	public static void Disconnect() { throw new NotImplementedException(); }
+	public static bool isConnected { get; private set; }
+
+	// Marks the client offline.
+	public static void Disconnect()
+	{
+		isConnected = false;
+	}
 }

@@ -1,14 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the ads plug-in: no ads here. CanShowAds is false unless a test sets canShowAds;
+// ShowAds only counts the call.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class AdManager
 {
-	public static AdManager Instance { get; set; }
-	public bool CanShowAds() { throw new NotImplementedException(); }
-	public void ShowAds() { throw new NotImplementedException(); }
+	static AdManager _instance;
+	public static AdManager Instance { get { return _instance ?? (_instance = new AdManager()); } set { _instance = value; } }
+
+	public bool canShowAds;
+	public int showAdsCount;
+
+	public bool CanShowAds()
+	{
+		return canShowAds;
+	}
+
+	public void ShowAds()
+	{
+		showAdsCount++;
+		Debug.Log("ad not shown (no ads here)");
+	}
 }

@@ -1,14 +1,18 @@
-using System;
+// Stand-in for the Facebook-likes event popup: nothing is liked here, so its popup chain ends at
+// once and shows nothing.
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class FBLikesEvent : MonoBehaviour
 {
 	public bool isActive { get; set; }
-	public IEnumerator ShowEventPopup() { throw new NotImplementedException(); }
-	public void ShowRewardClaimConfirmationPopup() { throw new NotImplementedException(); }
+
+	public IEnumerator ShowEventPopup()
+	{
+		yield break;
+	}
+
+	public void ShowRewardClaimConfirmationPopup()
+	{
+	}
 }

@@ -1,11 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
-
+// Stand-in for the store plug-in's product: what a purchase gives.
 public class Product
 {
 	public int productAmount { get; set; }

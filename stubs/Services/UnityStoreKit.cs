@@ -1,14 +1,27 @@
+// Stand-in for the store plug-in: billing answers unpaid. Buy only records the request; only a
+// test's own CompletePurchase raises OnPurchaseSuccess.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 public class UnityStoreKit
 {
-	public static UnityStoreKit Instance { get; set; }
+	static UnityStoreKit _instance;
+	public static UnityStoreKit Instance { get { return _instance ?? (_instance = new UnityStoreKit()); } set { _instance = value; } }
+
 	public static event Action<Product> OnPurchaseSuccess;
-	public void Buy(string productId) { throw new NotImplementedException(); }
+
+	public string lastRequestedProductId;
+
+	public void Buy(string productId)
+	{
+		lastRequestedProductId = productId;
+		Debug.Log("purchase not completed: " + productId);
+	}
+
+	// Test only: a completed purchase of the product.
+	public void CompletePurchase(Product p)
+	{
+		if (OnPurchaseSuccess != null)
+			OnPurchaseSuccess(p);
+	}
 }

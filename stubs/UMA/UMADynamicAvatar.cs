@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for UMA's UMADynamicAvatar (the Unity Multipurpose Avatar kit): the avatar component,
+// only carried from component to component here.
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
 namespace UMA
 {

@@ -1,14 +1,16 @@
+// Stand-in for Unity's Application (the Unity 5 scene API): scenes come from the builders the host registers
+// with PlayerLoop.RegisterScene.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Application
 	{
-		public static void LoadLevel(string levelName) { throw new NotImplementedException(); }
-		public static AsyncOperation LoadLevelAsync(string levelName) { throw new NotImplementedException(); }
-		public static string loadedLevelName { get; set; }
-		public static void Quit() { throw new NotImplementedException(); }
+		// Loads at once, or at the end of the frame when called during one (as Unity does).
+		public static void LoadLevel(string levelName) { PlayerLoop.LoadLevel(levelName); }
+		public static AsyncOperation LoadLevelAsync(string levelName) { return PlayerLoop.LoadLevelAsync(levelName); }
+		public static string loadedLevelName { get; internal set; } = "";
+		// Sends OnApplicationQuit to every live MonoBehaviour; the host then ends the program.
+		public static void Quit() { PlayerLoop.Quit(); }
 	}
 }

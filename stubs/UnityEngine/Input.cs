@@ -1,20 +1,91 @@
+// Stand-in for Unity's Input, Touch, TouchPhase, KeyCode and Screen: the host simulates the mouse and keys
+// for one frame; there are no touches; the screen is 1280 x 720.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Input
 	{
+		static readonly bool[] down = new bool[3], up = new bool[3], held = new bool[3];
+		static readonly List<KeyCode> keys = new List<KeyCode>(), nextKeys = new List<KeyCode>();
+		static readonly List<(int button, bool down)> nextMouse = new List<(int, bool)>();
+		static Vector3 nextMousePosition;
+
 		// Host side: the key is down for the next frame only.
-		public static void SimulateKeyDown(KeyCode key) { throw new NotImplementedException(); }
+		public static void SimulateKeyDown(KeyCode key) { nextKeys.Add(key); }
+
 		// Host side: mouse button down or up at a screen position, for the next frame only.
-		public static void SimulateMouse(int button, bool down, Vector3 position) { throw new NotImplementedException(); }
-		public static bool GetMouseButtonDown(int button) { throw new NotImplementedException(); }
-		public static bool GetMouseButtonUp(int button) { throw new NotImplementedException(); }
-		public static bool GetKeyDown(KeyCode key) { throw new NotImplementedException(); }
-		public static int touchCount { get; set; }
-		public static Touch GetTouch(int index) { throw new NotImplementedException(); }
-		public static Vector3 mousePosition { get; set; }
+		public static void SimulateMouse(int button, bool down, Vector3 position)
+		{
+			nextMouse.Add((button, down));
+			nextMousePosition = position;
+		}
+
+		public static bool GetMouseButtonDown(int button) { return down[button]; }
+		public static bool GetMouseButtonUp(int button) { return up[button]; }
+		public static bool GetMouseButton(int button) { return held[button]; }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static Vector3 mousePosition { get; private set; }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+		internal static void BeginFrame()
+		{
+			foreach ((int button, bool isDown) in nextMouse)
+			{
+				if (isDown)
+					down[button] = true;
+				else
+					up[button] = true;
+				held[button] = isDown;
+				mousePosition = nextMousePosition;
+			}
+			keys.AddRange(nextKeys);
+			nextMouse.Clear();
+			nextKeys.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			Array.Clear(down, 0, 3);
+			Array.Clear(up, 0, 3);
+			keys.Clear();
+		}
+
+		internal static void Reset()
+		{
+			EndFrame();
+			Array.Clear(held, 0, 3);
+			nextMouse.Clear();
+			nextKeys.Clear();
+			mousePosition = Vector3.zero;
+		}
+	}
+
+	public struct Touch
+	{
+		public TouchPhase phase { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+	}
+
+	public enum TouchPhase
+	{
+		Moved,
+	}
+
+	public enum KeyCode
+	{
+		Escape = 27,
+		E = 101,
+	}
+
+	public class Screen
+	{
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
 	}
 }

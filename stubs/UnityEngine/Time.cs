@@ -1,13 +1,34 @@
+// Stand-in for Unity's Time: a fixed frame step of 1/60 s times timeScale.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Time
 	{
-		public static float deltaTime { get; set; }
-		public static float fixedDeltaTime { get; set; }
-		public static float unscaledDeltaTime { get; set; }
+		const float step = 1f / 60f;
+		internal static double timeValue, unscaledValue;
+		static int frames;
+
+		public static float timeScale { get; set; } = 1f;
+		public static float deltaTime { get { return step * timeScale; } }
+		public static float unscaledDeltaTime { get { return step; } }
+		public static float fixedDeltaTime { get { return 0.02f; } }
+		public static float time { get { return (float)timeValue; } }
+		public static float unscaledTime { get { return (float)unscaledValue; } }
+		public static int frameCount { get { return frames; } }
+
+		internal static void Advance()
+		{
+			frames++;
+			timeValue += deltaTime;
+			unscaledValue += step;
+		}
+
+		internal static void Reset()
+		{
+			frames = 0;
+			timeValue = unscaledValue = 0;
+			timeScale = 1f;
+		}
 	}
 }

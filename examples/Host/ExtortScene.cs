@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// The main menu's extortion map (its districts and the extortion popup), the extort button that opens
+// it, and the hourly free cash label and button.
+public static class ExtortScene
+{
+	// name, success rate (%), cooldown (hours), cash reward: one district opens per five stage levels.
+	static readonly object[][] DISTRICTS = {
+		new object[] { "Chinatown", 80f, 1f, 100 },
+		new object[] { "Docks", 70f, 2f, 200 },
+		new object[] { "Red Light District", 60f, 3f, 400 },
+		new object[] { "Financial District", 50f, 4f, 800 },
+		new object[] { "Uptown", 40f, 6f, 1600 },
+	};
+
+	[ScenePart("mainmenu")]
+	static void AddExtortMap()
+	{
+		MainMenuManager menu = Object.FindObjectOfType<MainMenuManager>();
+
+		GameObject map = new GameObject("ExtortMap");
+		map.SetActive(false);
+		ExtortMapController controller = map.AddComponent<ExtortMapController>();
+		controller.animationDuration = 3f;
+		controller.animationSmoothness = 1f;
+
+		controller.districtsList = new List<ExtortDistrict>();
+		GameObject districts = FeatureObjects.Child(map, "Districts");
+		foreach (object[] values in DISTRICTS)
+		{
+			GameObject districtObject = FeatureObjects.Child(districts, ((string)values[0]).Replace(" ", ""));
+			ExtortDistrict district = districtObject.AddComponent<ExtortDistrict>();
+			district.districtName = (string)values[0];
+			district.successRate = (float)values[1];
+			district.cooldownDuration = (float)values[2];
+			district.cashReward = (int)values[3];
+			district.extortButton = FeatureObjects.Button(districtObject, "ExtortButton", district.OnClickExtort);
+			district.cooldownLabel = FeatureObjects.Label(districtObject, "Cooldown");
+			district.cooldownLabel.gameObject.SetActive(false);
+			controller.districtsList.Add(district);
+		}
+		FeatureObjects.Button(map, "CloseMapButton", controller.CloseExtortConfirmation);
+
+		// The extortion popup: progress bar, flashes, the district picture and the outcome.
+		GameObject popup = FeatureObjects.Child(map, "ExtortPopup");
+		popup.SetActive(false);
+		controller.ExtortPopup = popup;
+		controller.districtBG = FeatureObjects.Child(popup, "DistrictBG").AddComponent<UI2DSprite>();
+		controller.progressBar = FeatureObjects.Child(popup, "ProgressBar").AddComponent<UISlider>();
+		controller.failProgressBar = FeatureObjects.Child(popup, "FailProgressBar");
+		controller.failProgressBar.SetActive(false);
+		controller.SpritePanel = FeatureObjects.Child(popup, "SpritePanel");
+		controller.sprites = new List<UI2DSprite>();
+		for (int i = 1; i <= 6; i++)
+		{
+			UI2DSprite sprite = FeatureObjects.Child(controller.SpritePanel, "Sprite" + i).AddComponent<UI2DSprite>();
+			sprite.gameObject.SetActive(false);
+			controller.sprites.Add(sprite);
+		}
+		controller.EffectsPanel = FeatureObjects.Child(popup, "EffectsPanel").AddComponent<UIPanel>();
+		controller.EffectsPanel.gameObject.SetActive(false);
+		controller.CompletionEffectPanel = FeatureObjects.Child(popup, "CompletionEffectPanel").AddComponent<UIPanel>();
+		controller.CompletionEffectPanel.gameObject.SetActive(false);
+		controller.FailureEffectPanel = FeatureObjects.Child(popup, "FailureEffectPanel").AddComponent<UIPanel>();
+		controller.FailureEffectPanel.gameObject.SetActive(false);
+		UILabel completion = FeatureObjects.Label(popup, "CompletionLabel");
+		completion.text = "SUCCESS";
+		controller.CompletionLabel = completion.gameObject;
+		controller.CompletionLabel.SetActive(false);
+		UILabel failure = FeatureObjects.Label(popup, "FailureLabel");
+		failure.text = "FAILED";
+		controller.FailureLabel = failure.gameObject;
+		controller.FailureLabel.SetActive(false);
+		controller.extortionText = FeatureObjects.Label(popup, "ExtortionText");
+		FeatureObjects.Button(popup, "ClosePopupButton", controller.CloseExtortPopup);
+
+		// Sounds come from the scene's clips (missing art: blank placeholders).
+		controller.SFXClips = new List<AudioClip> { Resources.Load<AudioClip>("Audio/SFX/Face hit 8") };
+		controller.ambienceClips = new List<AudioClip> { Resources.Load<AudioClip>("Audio/SFX2.0/Extort ambience") };
+		controller.extortionClip = Resources.Load<AudioClip>("Audio/SFX2.0/Extort");
+		controller.successSFXClip = Resources.Load<AudioClip>("Audio/SFX2.0/Cash-Gold Rare");
+		controller.failSFXClip = Resources.Load<AudioClip>("Audio/SFX2.0/Bet_Lose");
+
+		menu.extortMap = map;
+		GameObject extortButton = FeatureObjects.Child(menu.footer, "ExtortButton");
+		menu.extortButton = FeatureObjects.Button(extortButton, menu.OpenExtortMap);
+	}
+
+	[ScenePart("mainmenu")]
+	static void AddHourlyFreeCash()
+	{
+		GameObject freeCash = new GameObject("HourlyFreeCash");
+		freeCash.SetActive(false);
+		HourlyFreeCash hourly = freeCash.AddComponent<HourlyFreeCash>();
+		UILabel timeLabel = FeatureObjects.Label(freeCash, "Time");
+		// An inspector field of the script ([SerializeField] private).
+		typeof(HourlyFreeCash).GetField("timeLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hourly, timeLabel);
+		FeatureObjects.Button(freeCash, "FreeCashButton", hourly.OnClickFreeCash);
+		freeCash.SetActive(true);
+	}
+}

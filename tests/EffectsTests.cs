@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: the small effects, each run by Unity's messages where its scene places it.
+public class EffectsTests : GameTest
+{
+	static Transform Find(string path)
+	{
+		return GameObject.Find(path).transform;
+	}
+
+	[Fact]
+	public void TitleFlickersLeftThenRight()
+	{
+		Run("scene OpeningScreen");
+		Transform title = Find("OpeningScreen/Title");
+		float start = title.localPosition.x;
+
+		// Punched left at once and back within 0.15 s, then right 1.5 s later.
+		float left = 0f, right = 0f;
+		for (int frame = 0; frame < 100; frame++)
+		{
+			float dx = title.localPosition.x - start;
+			if (frame < 85)
+				left = Math.Min(left, dx);
+			else
+				right = Math.Max(right, dx);
+			if (frame == 80)
+				Assert.Equal(start, title.localPosition.x);
+			PlayerLoop.Frame();
+		}
+		Assert.InRange(left, -0.05f, -0.02f);
+		Assert.InRange(right, 0.01f, 0.03f);
+	}
+
+	[Fact]
+	public void GlitchSpriteIsDimmedAndPunchedForATenthOfASecond()
+	{
+		Run("scene effects");
+		UI2DSprite sprite = Find("Glitch/Sprite1").GetComponent<UI2DSprite>();
+
+		Assert.True(PlayerLoop.RunUntil(() => sprite.alpha < 1f, 10f));
+		Assert.InRange(sprite.alpha, 0.5f, 0.8f);
+		Assert.NotNull(sprite.GetComponent<iTween>());
+		PlayerLoop.Run(0.15f);
+		Assert.Equal(1f, sprite.alpha);
+	}
+
+	[Fact]
+	public void GlitchTestFlickersScaleAndTint()
+	{
+		Run("scene effects");
+		Transform sprite2 = Find("Glitch/Sprite2");
+		UI2DSprite sprite = sprite2.GetComponent<UI2DSprite>();
+
+		int glitched = 0, plain = 0;
+		for (int frame = 0; frame < 200; frame++)
+		{
+			PlayerLoop.Frame();
+			if (sprite2.localScale.x > 0.56f)
+			{
+				glitched++;
+				Assert.InRange(sprite2.localScale.x, 0.57f, 0.6f);
+				Assert.InRange(sprite.color.r, 0.85f, 1f);
+			}
+			else
+			{
+				plain++;
+				Assert.Equal(new Vector3(0.56f, 0.56f, 0.56f), sprite2.localScale);
+				Assert.Equal(0.9f, sprite.alpha);
+			}
+		}
+		Assert.True(glitched > 0 && plain > glitched);
+	}
+
+	[Fact]
+	public void StatusBarKeepsItsRotationUnderATurningFighter()
+	{
+		Run("scene effects");
+		Transform fighter = Find("Fighter");
+
+		fighter.rotation = Quaternion.Euler(0f, 90f, 0f);
+		PlayerLoop.Frame();
+
+		Assert.True(Quaternion.Angle(Quaternion.identity, Find("Fighter/StatusBar").rotation) < 0.01f);
+	}
+
+	[Fact]
+	public void LabelSitsAtItsFightersViewportPoint()
+	{
+		Run("scene effects");
+		Transform fighter = Find("Fighter");
+
+		fighter.position = new Vector3(-1f, 2f, 3f);
+		PlayerLoop.Frame();
+
+		Vector3 expected = Camera.main.WorldToViewportPoint(fighter.position);
+		Assert.True(Vector3.Distance(expected, Find("Fighter/NameLabel").position) < 0.0001f);
+	}
+
+	[Fact]
+	public void ProbeLogsItsColliderPositionEachFrame()
+	{
+		Run("scene effects");
+		StringWriter output = new StringWriter();
+		TextWriter stdout = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			PlayerLoop.Frame();
+			PlayerLoop.Frame();
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+
+		string position = Find("Probe").position.ToString();
+		Assert.Equal(2, output.ToString().Split(position).Length - 1);
+	}
+
+	[Fact]
+	public void IndicatorShowsTheSliceForARatio()
+	{
+		Run("scene effects");
+		SpriteRenderer indicator = Find("Indicator").GetComponent<SpriteRenderer>();
+		FilledSpriteControllerLeftAlign meter = indicator.GetComponent<FilledSpriteControllerLeftAlign>();
+		Assert.Equal(0f, indicator.sprite.rect.width);
+
+		meter.UpdateFilledMeter(0.25f);
+		Assert.Equal(50f, indicator.sprite.rect.width);
+		Assert.Equal(20f, indicator.sprite.rect.height);
+
+		meter.StartFillMeterCoroutine(0.5f);
+		PlayerLoop.Run(0.3f);
+		Assert.Equal(100f, indicator.sprite.rect.width);
+	}
+
+	[Fact]
+	public void ToleranceIsStrict()
+	{
+		Assert.True(MathExtension.isBetweenTolerance(-0.49f, 0.5f));
+		Assert.False(MathExtension.isBetweenTolerance(-0.5f, 0.5f));
+	}
+}
