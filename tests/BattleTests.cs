@@ -128,31 +128,36 @@ public class BattleTests : GameTest
 	{
 		NewGang(FIRST_STAGE);
 		Run("scene BattleDistrict1");
+		UI2DSprite stickCenter = JoyStickController.instance.joyStick.GetComponent<UI2DSprite>();
+		// The intro takes the controls: the stick has faded, guard and attack are refused.
 		Assert.True(PlayerLoop.RunUntil(() => SpawnManager.isShowTime, 20f));
-		Run("click GuardButton");
+		Assert.Equal(0f, stickCenter.alpha);
+		Run("click GuardButton", "click AttackButton");
 		Assert.False(activePlayer.onBlock);
+		Assert.True(ActiveEnemies().All(e => e.currentHealthRatio == 1f));
 		Run("click GuardButton");
 
 		StartFight();
+		Assert.Equal(1f, stickCenter.alpha);
 		Run("click GuardButton");
 		Assert.True(activePlayer.onBlock);
 		Run("click GuardButton");
 		Assert.False(activePlayer.onBlock);
 
+		// Switch brings in the next member, shown on the life display.
 		CPController first = activePlayer;
 		Run("click SwitchButton");
 		Assert.True(TeamMemberSwitchController.instance.isSwitching);
 		Assert.Equal(battle.players[1], activePlayer);
 		Assert.False(first.gameObject.activeSelf);
 		Assert.Contains("UI Root/LifeDisplay/PlayerStats/Name: " + activePlayer.cdata.userName + "\n", Run("dump"));
-		// No attack while the switch runs.
-		CAIEnemy enemy = ActiveEnemies()[0];
+		Assert.Equal(activePlayer.cdata.modelName, LifeDisplay.instance.playerIcon.sprite2D.name);
+		// Nothing else while the switch runs.
 		Run("click SpecialButton");
 		Assert.False(activePlayer.onSpecialAttackPattern);
-		Run("wait 0.6");
 
-		// The special needs full stamina, spends it and hits what is around.
-		Run("click SpecialButton");
+		// The special needs full stamina and spends it.
+		Run("wait 0.6", "click SpecialButton");
 		Assert.True(activePlayer.onSpecialAttackPattern);
 		Assert.Equal(0f, activePlayer.currentStaminaRatio, 2);
 	}
@@ -200,8 +205,12 @@ public class BattleTests : GameTest
 
 		activePlayer.TakeDamage(0f, true);
 		Assert.NotNull(GameObject.Find("TapToStandUp"));
+		// It blinks every half second between the small and the large font, and the two fingers.
 		int[] sizes = Enumerable.Range(0, 3).Select(i => { Run("wait 0.5"); return tapLabel.fontSize; }).ToArray();
 		Assert.Equal(new[] { 40, 48, 40 }, sizes);
+		Assert.NotNull(GameObject.Find("TapToStandUp/FingerTap1"));
+		Assert.Null(GameObject.Find("TapToStandUp/FingerTap2"));
+		// A tap stands the fighter up.
 
 		Run("click AttackButton");
 		Assert.Null(GameObject.Find("TapToStandUp"));
