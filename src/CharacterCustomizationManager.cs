@@ -33,7 +33,10 @@ public class CharacterCustomizationManager : MonoBehaviour
 	void OnDisable()
 	{
 		isLoading = false;
-		characterCustomizationViewCamera.gameObject.SetActive(false);
+		// The camera may already be gone when the whole scene is unloaded.
+		if (characterCustomizationViewCamera != null) {
+			characterCustomizationViewCamera.gameObject.SetActive(false);
+		}
 		if (preview != null) {
 			Destroy(preview);
 			preview = null;

@@ -262,6 +262,20 @@ public class PlayerDataController
 	}
 
 	/// <summary>
+	/// Swaps two members' places in the team (how a benched member takes a fighter's place) and
+	/// saves the uid list. Throws when an index is out of range.
+	/// </summary>
+	public void SwapMembers (int indexA, int indexB)
+	{
+		CharacterData member = members [indexA];
+		members [indexA] = members [indexB];
+		members [indexB] = member;
+		kTeamMembers [indexA] = members [indexA].uid;
+		kTeamMembers [indexB] = members [indexB].uid;
+		SaveList (TEAM_MEMBERS_KEY, kTeamMembers);
+	}
+
+	/// <summary>
 	/// Starts the chosen gang: its leader, named by the player, and defaultMinionCount level-1
 	/// minions, all saved.
 	/// </summary>

@@ -1,12 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UMA;
-using RootMotion.FinalIK;
-using Object = UnityEngine.Object;
 
-public class TeamMemberEntry
+/// <summary>
+/// One gang member in the edit-team popup: its name and whether it is picked to fight. A tap goes
+/// to TeamManager, which selects it and picks or benches it.
+/// </summary>
+public class TeamMemberEntry : MonoBehaviour
 {
-	public CharacterData cdata { get; set; }
+	public UILabel nameLabel;
+	public UILabel statusLabel;
+
+	public CharacterData cdata { get; private set; }
+
+	private bool _isPicked;
+	public bool isPicked {
+		get { return _isPicked; }
+		set {
+			_isPicked = value;
+			statusLabel.text = Localization.Get(value ? "TeamMemberIn" : "TeamMemberOut");
+		}
+	}
+
+	public void SetMember(CharacterData cdata, bool isPicked)
+	{
+		this.cdata = cdata;
+		nameLabel.text = cdata.userName;
+		this.isPicked = isPicked;
+	}
+
+	void OnClick()
+	{
+		AudioManager.instance.play_sfx("Audio/SFX/Button1", Vector3.zero, 1);
+		TeamManager.instance.OnClickMember(this);
+	}
 }

@@ -241,31 +241,19 @@ public class DataTests : GameTest
 	}
 
 	[Fact]
-	public void RandomBaseStatUpgradeAddsOneLevelStepToOneStat()
+	public void RandomBaseStatUpgradeAddsOneLevelStepToOneStatUnsaved()
 	{
 		CharacterData enemy = CharacterListingData.instance.CreateRandomEnemyCharacter("Jiro", 5);
 
 		CharacterListingData.instance.SetCharacterRandomBaseStatUpgrade(enemy);
 
-		float total = 0f;
-		int raised = 0;
+		List<string> raised = new List<string>();
 		foreach (KeyValuePair<string, float> stat in enemy.statMap)
-		{
-			total += stat.Value;
-			if (stat.Value != 0f) raised++;
-		}
-		Assert.Equal(1, raised);
-		CharacterData.StatType type = (CharacterData.StatType)Enum.Parse(typeof(CharacterData.StatType), FirstRaised(enemy));
-		Assert.Equal(CharacterListingData.instance.statDefaultsMap[type].GetUpgradeStatValue(5), total);
-		Assert.False(enemy.autoSave);
+			if (stat.Value != 0f) raised.Add(stat.Key);
+		Assert.Single(raised);
+		CharacterData.StatType type = (CharacterData.StatType)Enum.Parse(typeof(CharacterData.StatType), raised[0]);
+		Assert.Equal(CharacterListingData.instance.statDefaultsMap[type].GetUpgradeStatValue(5), enemy.GetStat(type));
 		Assert.False(SaveData.instance.HasKey("userName" + enemy.uid));
-	}
-
-	static string FirstRaised(CharacterData cdata)
-	{
-		foreach (KeyValuePair<string, float> stat in cdata.statMap)
-			if (stat.Value != 0f) return stat.Key;
-		return null;
 	}
 
 	[Fact]

@@ -183,6 +183,7 @@ public class GambleTests : MainMenuFeatureTest
 
 		Assert.Contains("popup: GamblePopup\n", screen);
 		Assert.Contains("GamblePopup/Title: " + Localization.Get("InsufficientGold") + "\n", screen);
+		Assert.Equal(Color.yellow, GamblePopupManager.instance.titleLabel.color);
 		Assert.Null(GameObject.Find(UI + "HighLow"));
 		Assert.NotNull(GameObject.Find(UI + "BetTakeWin"));
 		Run("click GamblePopup/OK");
