@@ -94,35 +94,38 @@ public class DataTests : GameTest
 	[Fact]
 	public void SerializeRoundTripsEveryFieldThroughPhotonProtocol()
 	{
-		CharacterData leader = StartGang();
+		StartGang();
+		CharacterData minion = player.GetMember(2);
 		player.AddItemToInventory("UB0010");
 		player.SaveInventory();
 		SaveData.instance.SetDictionary<string>("ownedPets", new Dictionary<string, string> { { "P1", "PT0002" } });
-		leader.SetItem(ItemType.UpperBody, "I1");
-		leader.equippedPet = "P1";
-		leader.alterName = "The Fist";
-		leader.AddXP(30);
-		leader.SetStat(CharacterData.StatType.Health, 12.5f);
-		leader.AddStatUpgrade(CharacterData.StatType.Stamina, 3);
+		minion.SetItem(ItemType.UpperBody, "I1");
+		minion.equippedPet = "P1";
+		minion.alterName = "The Fist";
+		minion.AddXP(30);
+		minion.SetStat(CharacterData.StatType.Health, 12.5f);
+		minion.AddStatUpgrade(CharacterData.StatType.Stamina, 3);
 
 		Assert.False(MultiplayerManager.isMultiplayer); // the type is registered with Photon from here
-		CharacterData copy = (CharacterData)Protocol.Deserialize(Protocol.Serialize(leader));
+		CharacterData copy = (CharacterData)Protocol.Deserialize(Protocol.Serialize(minion));
 
-		Assert.Equal(leader.uid, copy.uid);
-		Assert.Equal("Kim Lee", copy.userName);
-		Assert.Equal("Alex Carter", copy.characterName);
+		Assert.Equal(minion.uid, copy.uid);
+		Assert.Equal(minion.userName, copy.userName);
+		Assert.Equal(minion.characterName, copy.characterName);
 		Assert.Equal("The Fist", copy.alterName);
-		Assert.Equal("Alex", copy.modelName);
-		Assert.Equal(leader.statMap, copy.statMap);
-		Assert.Equal(leader.statUpgradeMap, copy.statUpgradeMap);
-		Assert.Equal(leader.characterStatType, copy.characterStatType);
+		Assert.Equal(minion.modelName, copy.modelName);
+		Assert.Equal(minion.statMap, copy.statMap);
+		Assert.Equal(12.5f, copy.GetStat(CharacterData.StatType.Health));
+		Assert.Equal(minion.statUpgradeMap, copy.statUpgradeMap);
+		Assert.Equal(3f, copy.GetStatUpgrade(CharacterData.StatType.Stamina));
+		Assert.Equal(minion.characterStatType, copy.characterStatType);
 		// Slots travel as item ids and the pet as its id: the receiver has no inventory keys.
 		Assert.Equal("UB0010", copy.itemMap["UpperBody"]);
 		Assert.Equal("Default", copy.itemMap["Headgear"]);
 		Assert.Equal(6, copy.itemMap.Count);
 		Assert.Equal("PT0002", copy.equippedPet);
 		Assert.Equal(2, copy.level);
-		Assert.Equal(leader.index, copy.index);
+		Assert.Equal(2, copy.index);
 	}
 
 	[Fact]

@@ -388,7 +388,7 @@ public class MainMenuTests : GameTest
 		Assert.True(menu.goldPanel.activeSelf);
 		Assert.False(menu.bucksPanel.activeSelf);
 		Assert.InRange(menu.goldItems[0].GetComponent<UI2DSprite>().alpha, 0.25f, 0.5f);
-		Assert.False(menu.header.headerButtons.Any(b => b.isEnabled));
+		Assert.DoesNotContain(menu.header.headerButtons, b => b.isEnabled);
 		Run("wait 3");
 		Assert.True(menu.goldItems.All(item => item.GetComponent<UI2DSprite>().alpha > 0.99f));
 		Assert.Equal(menu.itemPositions[1], menu.goldItems[1].transform.position);

@@ -287,7 +287,8 @@ public static class MainMenuScene
 	{
 		GameObject managerObject = new GameObject("PetManager");
 		PetManager pets = managerObject.AddComponent<PetManager>();
-		pets.petPanel = Popup("PetStorePopup");
+		pets.petPanel = Child(managerObject, "PetStorePopup");
+		pets.petPanel.SetActive(false);
 		Button(pets.petPanel, "Close", menu.HidePetStorePopup);
 		menu.petPanel = pets.petPanel;
 	}
