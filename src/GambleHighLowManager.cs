@@ -70,9 +70,9 @@ public class GambleHighLowManager : MonoBehaviour
 
         AudioManager.instance.play_sfx("Audio/SFX2.0/Gamble", Vector3.zero, 1.0f);
 		
-		// GameObject.Find returns only active objects, so this path must already be active when
-		// Show runs.
-		mainMenuShade = GameObject.Find("GachaManager/CenterAnchor/Background");
+		// GameObject.Find returns only active objects, so this path must already be active the first
+		// time Show runs; Hide deactivates it, so later calls keep the object found then.
+		if (mainMenuShade == null) mainMenuShade = GameObject.Find("GachaManager/CenterAnchor/Background");
 		mainMenuShade.gameObject.SetActive(true);
 
 		nguiRoot.SetActive(true);
