@@ -38,7 +38,7 @@ public static class StaticUtilities
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (IsSerialized(field))
-					field.SetValue(copy, field.GetValue(toCopy));
+					field.SetValue(copy, CopyValue(field.GetValue(toCopy)));
 			}
 			if (type.Namespace != "UnityEngine")
 				continue;
