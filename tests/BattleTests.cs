@@ -69,7 +69,7 @@ public class BattleTests : GameTest
 
 		Run("scene gamescene");
 
-		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "mainmenu", 5f));
+		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "MainMenu", 5f));
 	}
 
 	[Fact]

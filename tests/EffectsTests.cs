@@ -35,11 +35,28 @@ public class EffectsTests : GameTest
 		Assert.InRange(right, 0.01f, 0.03f);
 	}
 
+	// The main menu of a new gang with nothing in the way, with the upgrade panel open (the stats
+	// panel with the glitch sprites).
+	static void OpenUpgrades()
+	{
+		PlayerDataController pdata = PlayerDataController.instance;
+		pdata.gangIndex = 0;
+		pdata.AddMemberDefaultGang("Tester");
+		pdata.didReceiveMechaBugmanSet = true;
+		SaveData.instance.SetInt("NewFeatureCanShowAgain", 0);
+		PromotionManager.instance.ResetTimer();
+		Run("scene mainmenu");
+		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("DailyRewardManager/DailyRewardPopup/OK") != null, 30f));
+		Run("click DailyRewardManager/DailyRewardPopup/OK");
+		Assert.True(PlayerLoop.RunUntil(() => MainMenuManager.instance.canSetFocus, 30f));
+		Run("click MainMenu/Footer/UpgradeButton", "wait 0.5");
+	}
+
 	[Fact]
 	public void GlitchSpriteIsDimmedAndPunchedForATenthOfASecond()
 	{
-		Run("scene effects");
-		UI2DSprite sprite = Find("Glitch/Sprite1").GetComponent<UI2DSprite>();
+		OpenUpgrades();
+		UI2DSprite sprite = Find("UpgradesPopup/Glitch/Sprite1").GetComponent<UI2DSprite>();
 
 		Assert.True(PlayerLoop.RunUntil(() => sprite.alpha < 1f, 10f));
 		Assert.InRange(sprite.alpha, 0.5f, 0.8f);
@@ -51,8 +68,8 @@ public class EffectsTests : GameTest
 	[Fact]
 	public void GlitchTestFlickersScaleAndTint()
 	{
-		Run("scene effects");
-		Transform sprite2 = Find("Glitch/Sprite2");
+		OpenUpgrades();
+		Transform sprite2 = Find("UpgradesPopup/Glitch/Sprite2");
 		UI2DSprite sprite = sprite2.GetComponent<UI2DSprite>();
 
 		int glitched = 0, plain = 0;
@@ -139,9 +156,29 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
+	public void MonoSingletonFindsTheSceneInstanceOrMakesOne()
+	{
+		ProbeManager placed = new GameObject("ProbeManager").AddComponent<ProbeManager>();
+		Assert.Same(placed, ProbeManager.instance);
+
+		UnityEngine.Object.Destroy(placed.gameObject);
+		PlayerLoop.Frame();
+		ProbeManager made = ProbeManager.instance;
+
+		Assert.NotSame(placed, made);
+		Assert.Equal("Temp Instance of ProbeManager", made.name);
+		Assert.Same(made, ProbeManager.instance);
+	}
+
+	[Fact]
 	public void ToleranceIsStrict()
 	{
 		Assert.True(MathExtension.isBetweenTolerance(-0.49f, 0.5f));
 		Assert.False(MathExtension.isBetweenTolerance(-0.5f, 0.5f));
 	}
+}
+
+// A manager of the MonoSingleton kind (none of the game's own managers derives from it).
+public class ProbeManager : MonoSingleton<ProbeManager>
+{
 }

@@ -28,7 +28,6 @@ public abstract class GameTest : IDisposable
 			if (property != null && property.CanWrite && !type.ContainsGenericParameters)
 				property.SetValue(null, null);
 		}
-		Commands.quitting = false;
 		Scenes.RegisterAll();
 	}
 

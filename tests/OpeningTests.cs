@@ -26,7 +26,7 @@ public class OpeningTests : GameTest
 
 		Run("scene OpeningScreen", "wait 3", "tap Title", "wait 3");
 
-		Assert.Equal("mainmenu", Application.loadedLevelName);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -53,13 +53,13 @@ public class OpeningTests : GameTest
 	public void GoodNameSavesTheGangAndOpensMainMenu()
 	{
 		Run("scene characterselect", PROMPTS_TYPED, "type NameInput Bob", "click Submit", "wait 2");
-		Assert.Equal("mainmenu", Application.loadedLevelName);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 
 		Restart();
 		Assert.Equal("Bob", PlayerDataController.instance.name);
 		Assert.Equal(0, PlayerDataController.instance.gangIndex);
 		Run("scene OpeningScreen", "wait 3", "click Skip", "wait 3");
-		Assert.Equal("mainmenu", Application.loadedLevelName);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -7,8 +7,6 @@ using UnityEngine;
 // The host's commands: each drives the engine stand-in the way a player's input would.
 public static class Commands
 {
-	public static bool quitting;
-
 	public static string Execute(string line)
 	{
 		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
@@ -70,7 +68,6 @@ public static class Commands
 				return "";
 			case "quit":
 				Application.Quit();
-				quitting = true;
 				return "";
 			default:
 				return "unknown command " + parts[0] + "\n";

@@ -36,7 +36,7 @@ public static class MainMenuScene
 		new[] { "15000", "$15,000", "100", "100 GOLD" },
 	};
 
-	[Scene("mainmenu")]
+	[Scene("MainMenu")]
 	static void BuildMainMenu()
 	{
 		Scenes.AddGenericPopup();

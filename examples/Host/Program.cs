@@ -16,7 +16,7 @@ public static class Program
 			string output = Commands.Execute(line);
 			if (output.Length > 0)
 				Console.Write(output);
-			if (Commands.quitting)
+			if (PlayerLoop.hasQuit)
 				break;
 		}
 		return 0;

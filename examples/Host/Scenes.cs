@@ -39,7 +39,7 @@ public static partial class Scenes
 			SceneAttribute scene = m.GetCustomAttribute<SceneAttribute>();
 			if (scene != null)
 			{
-				MethodInfo[] parts = methods.Where(p => p.GetCustomAttribute<ScenePartAttribute>()?.name == scene.name).ToArray();
+				MethodInfo[] parts = methods.Where(p => string.Equals(p.GetCustomAttribute<ScenePartAttribute>()?.name, scene.name, StringComparison.OrdinalIgnoreCase)).ToArray();
 				PlayerLoop.RegisterScene(scene.name, () =>
 				{
 					m.Invoke(null, null);

@@ -1,12 +1,13 @@
+using System.Linq;
 using RootMotion;
 using RootMotion.FinalIK;
 using RootMotion.FinalIK.Demos;
 using UnityEngine;
 
 // The UMA side of the scenes: the exercise scene with its dummy, the exercise blueprint prefab,
-// and the places of the small effects (Flicker on the opening title; an "effects" scene holding
-// the stats panel's glitch sprites, a fill indicator, a fighter with its status bar and label, and
-// a collider probe).
+// and the places of the small effects (Flicker on the opening title, Glitch2 and GlitchTest on the
+// stats panel's glitch sprites, and an "effects" scene holding a fill indicator, a fighter with its
+// status bar and label, and a collider probe).
 public static class UmaScenes
 {
 	// Bone links of each of the blueprint's 12 hit points (the counts UMACharacterExercise indexes).
@@ -20,11 +21,11 @@ public static class UmaScenes
 		camera.transform.position = new Vector3(0f, 1f, -4f);
 		UMAMakerLegacy maker = new GameObject("UMAKit Legacy", typeof(UMAMakerLegacy)).GetComponent<UMAMakerLegacy>();
 
-		// The dummy: a minion built by the maker, set up from the blueprint by UMACharacterExercise.
-		CharacterData cdata = CharacterListingData.instance.GetCharacterByModelName("MinionMale1");
-		GameObject dummy = maker.CreateCharacter(cdata);
+		// The dummy: a minion's body built by the maker, set up from the blueprint by
+		// UMACharacterExercise.
+		GameObject dummy = maker.CreateCharacter(CharacterListingData.instance.GetCharacterByModelName("MinionMale1"));
 		dummy.name = "ExerciseDummy";
-		maker.DressCharacter(dummy.AddComponent<UMACharacterExercise>(), cdata);
+		dummy.AddComponent<UMACharacterExercise>();
 	}
 
 	[Prefab("Prefabs/ModelBlueprints/ExerciseModelBlueprint")]
@@ -134,7 +135,20 @@ public static class UmaScenes
 		GameObject.Find("OpeningScreen/Title").AddComponent<Flicker>();
 	}
 
-	// The small effects, each on the kind of object a scene carries it on.
+	// The stats panel's glitch: two copies of the character sprite, one punched (by up to 10 px)
+	// and dimmed on about 30% of its ticks, one flickering in scale and tint.
+	[ScenePart("mainmenu")]
+	static void AddStatsPanelGlitch()
+	{
+		GlitchPrefabScript glitch = PlayerLoop.SceneObjects().Select(go => go.GetComponent<GlitchPrefabScript>()).First(g => g != null);
+		Glitch2 glitch2 = glitch.sprite1.gameObject.AddComponent<Glitch2>();
+		glitch2.punchAmount = 10f;
+		glitch2.punchFrequency = 0.3f;
+		glitch.sprite2.gameObject.AddComponent<GlitchTest>();
+	}
+
+	// The effects that ride on battle objects made at run time, and a fill indicator, each on the
+	// kind of object that carries it.
 	[Scene("effects")]
 	static void BuildEffects()
 	{
@@ -142,25 +156,10 @@ public static class UmaScenes
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0f, 1f, -10f);
 
-		// The stats panel's glitch: two copies of the character sprite, one punched and dimmed on
-		// random ticks, one flickering in scale and tint.
-		GameObject glitch = new GameObject("Glitch");
-		glitch.SetActive(false);
-		GlitchPrefabScript glitchScript = glitch.AddComponent<GlitchPrefabScript>();
-		glitchScript.sprite1 = Child(glitch, "Sprite1").AddComponent<UI2DSprite>();
-		Glitch2 glitch2 = glitchScript.sprite1.gameObject.AddComponent<Glitch2>();
-		glitch2.punchAmount = 0.05f;
-		glitch2.punchFrequency = 0.3f;
-		glitchScript.sprite2 = Child(glitch, "Sprite2").AddComponent<UI2DSprite>();
-		glitchScript.sprite2.gameObject.AddComponent<GlitchTest>();
-		glitch.SetActive(true);
-
 		// A stats row's fill indicator: a 200 x 20 px bar sliced into 100 widths.
 		GameObject indicator = new GameObject("Indicator");
-		indicator.SetActive(false);
 		indicator.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200, 20), new Rect(0f, 0f, 200f, 20f), Vector2.zero, 100f);
 		indicator.AddComponent<FilledSpriteControllerLeftAlign>();
-		indicator.SetActive(true);
 
 		// A fighter with its status bar (kept upright) and its screen label, and a collider that
 		// logs where it is.

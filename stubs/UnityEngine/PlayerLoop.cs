@@ -18,7 +18,8 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		static readonly List<AsyncOperation> asyncLoads = new List<AsyncOperation>();
-		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		// Scene names are matched without regard to case, as Unity does; loadedLevelName is the scene's own name.
+		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
 		static readonly List<GameObject> deferred = new List<GameObject>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static int deferDepth;
@@ -60,6 +61,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reload();
 			Application.loadedLevelName = "";
+			hasQuit = false;
 		}
 
 		static void MarkDestroyed(GameObject go)
@@ -213,8 +215,8 @@ namespace UnityEngine
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.transform.parent == null && !go.dontDestroyOnLoad)
 						DestroyNow(go);
-				Application.loadedLevelName = name;
 				Action build;
+				Application.loadedLevelName = scenes.Keys.FirstOrDefault(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase)) ?? name;
 				if (scenes.TryGetValue(name, out build))
 				{
 					BeginDefer();
@@ -560,9 +562,13 @@ namespace UnityEngine
 			}
 		}
 
+		// True once Application.Quit was called: the host then ends the program.
+		public static bool hasQuit { get; private set; }
+
 		// Application.Quit: OnApplicationQuit to every live behaviour.
 		internal static void Quit()
 		{
+			hasQuit = true;
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.awoken && !mb.destroyed)
 					Send(mb, "OnApplicationQuit");
