@@ -53,7 +53,7 @@ public static class StaticUtilities
 
 	static bool IsSerialized(FieldInfo field)
 	{
-		return !field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), false));
+		return !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && (field.IsPublic || field.IsDefined(typeof(SerializeField), false));
 	}
 
 	static object CopyValue(object value)

@@ -45,7 +45,7 @@ public class EffectsTests : GameTest
 		pdata.didReceiveMechaBugmanSet = true;
 		SaveData.instance.SetInt("NewFeatureCanShowAgain", 0);
 		PromotionManager.instance.ResetTimer();
-		Run("scene mainmenu");
+		Run("scene MainMenu");
 		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("DailyRewardManager/DailyRewardPopup/OK") != null, 30f));
 		Run("click DailyRewardManager/DailyRewardPopup/OK");
 		Assert.True(PlayerLoop.RunUntil(() => MainMenuManager.instance.canSetFocus, 30f));

@@ -151,7 +151,7 @@ public class TeamTests : GameTest
 		Assert.Null(GameObject.Find(NOTICE));
 
 		Run("click Back");
-		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "mainmenu", 5f));
+		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "MainMenu", 5f));
 
 		// The choice is saved.
 		Restart();

@@ -16,9 +16,6 @@ public static class UmaScenes
 	[Scene("exercise")]
 	static void BuildExercise()
 	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0f, 1f, -4f);
 		UMAMakerLegacy maker = new GameObject("UMAKit Legacy", typeof(UMAMakerLegacy)).GetComponent<UMAMakerLegacy>();
 
 		// The dummy: a minion's body built by the maker, set up from the blueprint by
@@ -137,7 +134,7 @@ public static class UmaScenes
 
 	// The stats panel's glitch: two copies of the character sprite, one punched (by up to 10 px)
 	// and dimmed on about 30% of its ticks, one flickering in scale and tint.
-	[ScenePart("mainmenu")]
+	[ScenePart("MainMenu")]
 	static void AddStatsPanelGlitch()
 	{
 		GlitchPrefabScript glitch = PlayerLoop.SceneObjects().Select(go => go.GetComponent<GlitchPrefabScript>()).First(g => g != null);
