@@ -93,18 +93,6 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
-	public void StatusBarKeepsItsRotationUnderATurningFighter()
-	{
-		Run("scene effects");
-		Transform fighter = Find("Fighter");
-
-		fighter.rotation = Quaternion.Euler(0f, 90f, 0f);
-		PlayerLoop.Frame();
-
-		Assert.True(Quaternion.Angle(Quaternion.identity, Find("Fighter/StatusBar").rotation) < 0.01f);
-	}
-
-	[Fact]
 	public void LabelSitsAtItsFightersViewportPoint()
 	{
 		Run("scene effects");

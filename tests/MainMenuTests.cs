@@ -229,34 +229,17 @@ public class MainMenuTests : GameTest
 		Assert.Equal("OpeningScreen", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void FightGoesToStageSelect()
+	[Theory]
+	[InlineData("FightButton", "stageselect")]
+	[InlineData("FightClubButton", "fightclub")]
+	[InlineData("ArenaButton", "Arena")]
+	public void FooterButtonsGoToTheirScenes(string button, string scene)
 	{
 		OpenMainMenu();
 
-		Run("click " + FOOTER + "FightButton", "wait 2.5");
+		Run("click " + FOOTER + button);
 
-		Assert.Equal("stageselect", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void FightClubGoesToTheFightClub()
-	{
-		OpenMainMenu();
-
-		Run("click " + FOOTER + "FightClubButton", "wait 1.5");
-
-		Assert.Equal("fightclub", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void ArenaGoesToTheArena()
-	{
-		OpenMainMenu();
-
-		Run("click " + FOOTER + "ArenaButton", "wait 1");
-
-		Assert.Equal("Arena", Application.loadedLevelName);
+		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == scene, 3f));
 	}
 
 	// ---- Issue 6 ----
