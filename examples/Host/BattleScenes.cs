@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using static Scenes;
 
 // The battle: the loading scene "gamescene" (GameSceneLoader loads the current stage's scene from
 // it) and the battle scenes the stage listing names (BattleDistrict1..8, one per district, all
@@ -160,13 +161,13 @@ public static class BattleScenes
 		controller.joyStick = Child(joy, "Stick").transform;
 		controller.joyStick.gameObject.AddComponent<UI2DSprite>();
 		controller.joyStickMarker = Child(joy, "Marker").transform;
-		SetSerializedField(controller, "attackButton", Button(joy, "AttackButton", controller.AttackPress));
+		SetSerializedField(controller, "attackButton", Button(joy, "AttackButton", controller.AttackPress).gameObject);
 		// A click on the guard button stands for the finger: the first puts it down (guard), the
 		// next lifts it (release).
 		bool isGuardHeld = false;
-		SetSerializedField(controller, "guardButton", Button(joy, "GuardButton", () => controller.SetGuard(isGuardHeld = !isGuardHeld)));
-		SetSerializedField(controller, "specialButton", Button(joy, "SpecialButton", controller.SpecialPress));
-		SetSerializedField(controller, "switchButton", Button(joy, "SwitchButton", controller.SwitchDown));
+		SetSerializedField(controller, "guardButton", Button(joy, "GuardButton", () => controller.SetGuard(isGuardHeld = !isGuardHeld)).gameObject);
+		SetSerializedField(controller, "specialButton", Button(joy, "SpecialButton", controller.SpecialPress).gameObject);
+		SetSerializedField(controller, "switchButton", Button(joy, "SwitchButton", controller.SwitchDown).gameObject);
 		joy.SetActive(true);
 	}
 
@@ -272,33 +273,12 @@ public static class BattleScenes
 		manager.statsPopup.SetActive(false);
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return child;
-	}
-
-	static UILabel Label(GameObject parent, string name, string text)
-	{
-		UILabel label = Child(parent, name).AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
 	// A life bar: the NGUI slider and the CUISlider driving it.
 	static CUISlider Slider(GameObject parent, string name)
 	{
 		GameObject slider = Child(parent, name);
 		slider.AddComponent<UISlider>();
 		return slider.AddComponent<CUISlider>();
-	}
-
-	static GameObject Button(GameObject parent, string name, EventDelegate.Callback onClick)
-	{
-		GameObject button = Child(parent, name);
-		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
-		return button;
 	}
 
 	// Unity fills a [SerializeField] private field from the scene file; the host does it by name.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Scenes;
 
 // The main menu's seasonal events (each under the GameEventsManager that hands it its details), the
 // free gift set, and the new-feature panel with its "don't show again" checkbox.
@@ -11,11 +12,11 @@ public static class EventsScene
 
 		GameObject events = new GameObject("GameEvents");
 		events.AddComponent<GameEventsManager>();
-		XmasEvent xmas = FeatureObjects.Child(events, "XmasEvent").AddComponent<XmasEvent>();
+		XmasEvent xmas = Child(events, "XmasEvent").AddComponent<XmasEvent>();
 		AddPoster(xmas.gameObject, xmas.OnClickCloseButton);
 		menu.xmasEvent = xmas;
 		// Nothing in the menu starts this one: a test starts its ShowEventPopup.
-		HalloweenEvent halloween = FeatureObjects.Child(events, "HalloweenEvent").AddComponent<HalloweenEvent>();
+		HalloweenEvent halloween = Child(events, "HalloweenEvent").AddComponent<HalloweenEvent>();
 		AddPoster(halloween.gameObject, halloween.OnClickCloseButton);
 
 		menu.giftManager = new GameObject("GiftsManager").AddComponent<GiftsManager>();
@@ -24,11 +25,11 @@ public static class EventsScene
 	// An event's poster, EventPanel/CenterAnchor/EventPoster, hidden until the event shows it.
 	static void AddPoster(GameObject eventObject, EventDelegate.Callback onClose)
 	{
-		GameObject panel = FeatureObjects.Child(eventObject, "EventPanel");
+		GameObject panel = Child(eventObject, "EventPanel");
 		panel.SetActive(false);
-		GameObject poster = FeatureObjects.Child(FeatureObjects.Child(panel, "CenterAnchor"), "EventPoster");
+		GameObject poster = Child(Child(panel, "CenterAnchor"), "EventPoster");
 		poster.SetActive(false);
-		FeatureObjects.Button(poster, "Close", onClose);
+		Button(poster, "Close", onClose);
 	}
 
 	[ScenePart("mainmenu")]
@@ -38,14 +39,14 @@ public static class EventsScene
 
 		GameObject managerObject = new GameObject("NewFeatureManager");
 		NewFeatureManager manager = managerObject.AddComponent<NewFeatureManager>();
-		manager.panel = FeatureObjects.Child(managerObject, "NewFeaturePopup");
+		manager.panel = Child(managerObject, "NewFeaturePopup");
 		manager.panel.SetActive(false);
-		manager.centerAnchor = FeatureObjects.Child(manager.panel, "CenterAnchor");
-		GameObject checkbox = FeatureObjects.Child(manager.centerAnchor, "DontShowAgain");
+		manager.centerAnchor = Child(manager.panel, "CenterAnchor");
+		GameObject checkbox = Child(manager.centerAnchor, "DontShowAgain");
 		checkbox.AddComponent<BoxCollider>();
 		manager.dontShowAgainCheckbox = checkbox.AddComponent<UIToggle>();
 		manager.dontShowAgainCheckbox.onChange.Add(new EventDelegate(manager.OnDontShowAgainCheckboxValueChange));
-		FeatureObjects.Button(manager.centerAnchor, "Close", manager.OnClickCloseButton);
+		Button(manager.centerAnchor, "Close", manager.OnClickCloseButton);
 		menu.newFeatureManager = manager;
 	}
 }

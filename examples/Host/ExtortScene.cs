@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static Scenes;
 
 // The main menu's extortion map (its districts and the extortion popup), the extort button that opens
 // it, and the hourly free cash label and button.
@@ -27,54 +28,54 @@ public static class ExtortScene
 		controller.animationSmoothness = 1f;
 
 		controller.districtsList = new List<ExtortDistrict>();
-		GameObject districts = FeatureObjects.Child(map, "Districts");
+		GameObject districts = Child(map, "Districts");
 		foreach (object[] values in DISTRICTS)
 		{
-			GameObject districtObject = FeatureObjects.Child(districts, ((string)values[0]).Replace(" ", ""));
+			GameObject districtObject = Child(districts, ((string)values[0]).Replace(" ", ""));
 			ExtortDistrict district = districtObject.AddComponent<ExtortDistrict>();
 			district.districtName = (string)values[0];
 			district.successRate = (float)values[1];
 			district.cooldownDuration = (float)values[2];
 			district.cashReward = (int)values[3];
-			district.extortButton = FeatureObjects.Button(districtObject, "ExtortButton", district.OnClickExtort);
-			district.cooldownLabel = FeatureObjects.Label(districtObject, "Cooldown");
+			district.extortButton = Button(districtObject, "ExtortButton", district.OnClickExtort);
+			district.cooldownLabel = Label(districtObject, "Cooldown");
 			district.cooldownLabel.gameObject.SetActive(false);
 			controller.districtsList.Add(district);
 		}
-		FeatureObjects.Button(map, "CloseMapButton", controller.CloseExtortConfirmation);
+		Button(map, "CloseMapButton", controller.CloseExtortConfirmation);
 
 		// The extortion popup: progress bar, flashes, the district picture and the outcome.
-		GameObject popup = FeatureObjects.Child(map, "ExtortPopup");
+		GameObject popup = Child(map, "ExtortPopup");
 		popup.SetActive(false);
 		controller.ExtortPopup = popup;
-		controller.districtBG = FeatureObjects.Child(popup, "DistrictBG").AddComponent<UI2DSprite>();
-		controller.progressBar = FeatureObjects.Child(popup, "ProgressBar").AddComponent<UISlider>();
-		controller.failProgressBar = FeatureObjects.Child(popup, "FailProgressBar");
+		controller.districtBG = Child(popup, "DistrictBG").AddComponent<UI2DSprite>();
+		controller.progressBar = Child(popup, "ProgressBar").AddComponent<UISlider>();
+		controller.failProgressBar = Child(popup, "FailProgressBar");
 		controller.failProgressBar.SetActive(false);
-		controller.SpritePanel = FeatureObjects.Child(popup, "SpritePanel");
+		controller.SpritePanel = Child(popup, "SpritePanel");
 		controller.sprites = new List<UI2DSprite>();
 		for (int i = 1; i <= 6; i++)
 		{
-			UI2DSprite sprite = FeatureObjects.Child(controller.SpritePanel, "Sprite" + i).AddComponent<UI2DSprite>();
+			UI2DSprite sprite = Child(controller.SpritePanel, "Sprite" + i).AddComponent<UI2DSprite>();
 			sprite.gameObject.SetActive(false);
 			controller.sprites.Add(sprite);
 		}
-		controller.EffectsPanel = FeatureObjects.Child(popup, "EffectsPanel").AddComponent<UIPanel>();
+		controller.EffectsPanel = Child(popup, "EffectsPanel").AddComponent<UIPanel>();
 		controller.EffectsPanel.gameObject.SetActive(false);
-		controller.CompletionEffectPanel = FeatureObjects.Child(popup, "CompletionEffectPanel").AddComponent<UIPanel>();
+		controller.CompletionEffectPanel = Child(popup, "CompletionEffectPanel").AddComponent<UIPanel>();
 		controller.CompletionEffectPanel.gameObject.SetActive(false);
-		controller.FailureEffectPanel = FeatureObjects.Child(popup, "FailureEffectPanel").AddComponent<UIPanel>();
+		controller.FailureEffectPanel = Child(popup, "FailureEffectPanel").AddComponent<UIPanel>();
 		controller.FailureEffectPanel.gameObject.SetActive(false);
-		UILabel completion = FeatureObjects.Label(popup, "CompletionLabel");
+		UILabel completion = Label(popup, "CompletionLabel");
 		completion.text = "SUCCESS";
 		controller.CompletionLabel = completion.gameObject;
 		controller.CompletionLabel.SetActive(false);
-		UILabel failure = FeatureObjects.Label(popup, "FailureLabel");
+		UILabel failure = Label(popup, "FailureLabel");
 		failure.text = "FAILED";
 		controller.FailureLabel = failure.gameObject;
 		controller.FailureLabel.SetActive(false);
-		controller.extortionText = FeatureObjects.Label(popup, "ExtortionText");
-		FeatureObjects.Button(popup, "ClosePopupButton", controller.CloseExtortPopup);
+		controller.extortionText = Label(popup, "ExtortionText");
+		Button(popup, "ClosePopupButton", controller.CloseExtortPopup);
 
 		// Sounds come from the scene's clips (missing art: blank placeholders).
 		controller.SFXClips = new List<AudioClip> { Resources.Load<AudioClip>("Audio/SFX/Face hit 8") };
@@ -84,8 +85,8 @@ public static class ExtortScene
 		controller.failSFXClip = Resources.Load<AudioClip>("Audio/SFX2.0/Bet_Lose");
 
 		menu.extortMap = map;
-		GameObject extortButton = FeatureObjects.Child(menu.footer, "ExtortButton");
-		menu.extortButton = FeatureObjects.Button(extortButton, menu.OpenExtortMap);
+		GameObject extortButton = Child(menu.footer, "ExtortButton");
+		menu.extortButton = Button(extortButton, menu.OpenExtortMap);
 	}
 
 	[ScenePart("mainmenu")]
@@ -94,10 +95,10 @@ public static class ExtortScene
 		GameObject freeCash = new GameObject("HourlyFreeCash");
 		freeCash.SetActive(false);
 		HourlyFreeCash hourly = freeCash.AddComponent<HourlyFreeCash>();
-		UILabel timeLabel = FeatureObjects.Label(freeCash, "Time");
+		UILabel timeLabel = Label(freeCash, "Time");
 		// An inspector field of the script ([SerializeField] private).
 		typeof(HourlyFreeCash).GetField("timeLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hourly, timeLabel);
-		FeatureObjects.Button(freeCash, "FreeCashButton", hourly.OnClickFreeCash);
+		Button(freeCash, "FreeCashButton", hourly.OnClickFreeCash);
 		freeCash.SetActive(true);
 	}
 }

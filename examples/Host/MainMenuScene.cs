@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Scenes;
 
 // The main menu (the hub): MainMenuManager with the objects it looks up and is wired to (GAPS.md 4),
 // the header, the footer, the stats frame, the settings, store, upgrade, customize, pet and daily
@@ -335,21 +336,6 @@ public static class MainMenuScene
 		return unlockable;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
-
-	static UILabel Label(GameObject parent, string name, string text)
-	{
-		UILabel label = Child(parent, name).AddComponent<UILabel>();
-		if (text != null)
-			label.text = text;
-		return label;
-	}
-
 	static UISliderController Slider(GameObject parent, string name)
 	{
 		GameObject slider = Child(parent, name);
@@ -357,31 +343,12 @@ public static class MainMenuScene
 		return slider.AddComponent<UISliderController>();
 	}
 
-	// A popup the menu fades in and out (a widget at its root), closed at first.
-	static GameObject Popup(string name)
-	{
-		GameObject popup = new GameObject(name);
-		popup.SetActive(false);
-		popup.AddComponent<UIWidget>();
-		return popup;
-	}
-
 	// An NGUI button handled by MainMenuButtonScript (its buttonID).
-	static UIButton MenuButton(GameObject parent, string name, MainMenuButtonScript.Buttons buttonID)
+	internal static UIButton MenuButton(GameObject parent, string name, MainMenuButtonScript.Buttons buttonID)
 	{
 		GameObject button = Child(parent, name);
 		button.AddComponent<BoxCollider>();
 		button.AddComponent<MainMenuButtonScript>().buttonID = buttonID;
 		return button.AddComponent<UIButton>();
-	}
-
-	// An NGUI button whose onClick runs the handler wired in the inspector.
-	static UIButton Button(GameObject parent, string name, EventDelegate.Callback onClick)
-	{
-		GameObject buttonObject = Child(parent, name);
-		buttonObject.AddComponent<BoxCollider>();
-		UIButton button = buttonObject.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(onClick));
-		return button;
 	}
 }

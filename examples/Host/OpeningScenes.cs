@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Scenes;
 
 // The opening screen and the name entry (character select), with the objects their scripts use.
 public static class OpeningScenes
@@ -13,19 +14,19 @@ public static class OpeningScenes
 		screen.SetActive(false);
 		OpeningScreenController controller = screen.AddComponent<OpeningScreenController>();
 		// The controller shakes the camera it finds among its children.
-		GameObject camera = NewChild(screen, "Camera");
+		GameObject camera = Child(screen, "Camera");
 		camera.AddComponent<Camera>();
 		camera.tag = "MainCamera";
 		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
-		GameObject background = NewChild(screen, "Background");
+		GameObject background = Child(screen, "Background");
 		background.SetActive(false);
 		controller.backgroundList.Add(background);
-		controller.title = NewChild(screen, "Title");
+		controller.title = Child(screen, "Title");
 		controller.title.AddComponent<Rigidbody>().isKinematic = true;
 		controller.shade = NewSprite(screen, "Shade", 1f);
 		controller.indicator = NewSprite(screen, "Indicator", 1f);
 		controller.loadPercent = NewSprite(screen, "LoadPercent", 1f);
-		GameObject skip = NewChild(screen, "Skip");
+		GameObject skip = Child(screen, "Skip");
 		skip.AddComponent<BoxCollider>();
 		skip.AddComponent<OpeningScreenButtonController>();
 		screen.SetActive(true);
@@ -46,47 +47,40 @@ public static class OpeningScenes
 		GameObject screen = new GameObject("CharacterSelect");
 		screen.SetActive(false);
 		LoginManager login = screen.AddComponent<LoginManager>();
-		login.headerBlock = NewChild(screen, "HeaderBlock");
+		login.headerBlock = Child(screen, "HeaderBlock");
 		login.headerBlock.SetActive(false);
-		login.headerLabel = NewChild(screen, "Header").AddComponent<UILabel>();
+		login.headerLabel = Child(screen, "Header").AddComponent<UILabel>();
 		login.fbButton = NewLoginButton(screen, "FB");
 		login.orText = NewSprite(screen, "Or", 0f).gameObject;
 		login.orText.SetActive(false);
 		login.cancelButton = NewLoginButton(screen, "Cancel");
 		login.submitButton = NewLoginButton(screen, "Submit");
-		GameObject input = NewChild(screen, "NameInput");
+		GameObject input = Child(screen, "NameInput");
 		input.SetActive(false);
 		input.AddComponent<BoxCollider>();
 		login.textInput = input.AddComponent<UIInput>();
-		GameObject label = NewChild(input, "Label");
+		GameObject label = Child(input, "Label");
 		label.SetActive(false);
 		login.textBox = label.AddComponent<UILabel>();
 		login.textInput.label = login.textBox;
-		login.textBoxBlock = NewChild(screen, "TextBoxBlock");
+		login.textBoxBlock = Child(screen, "TextBoxBlock");
 		login.textBoxBlock.SetActive(false);
 		for (int i = 0; i < GANG_COUNT; i++)
 		{
-			GameObject gang = NewChild(screen, "Gang" + i);
+			GameObject gang = Child(screen, "Gang" + i);
 			gang.SetActive(false);
-			GameObject stats = NewChild(gang, "Stats");
+			GameObject stats = Child(gang, "Stats");
 			foreach (string stat in new[] { "Attack", "Defence", "Health", "Stamina" })
-				NewChild(stats, stat).AddComponent<UISlider>();
-			NewChild(gang, "Name").AddComponent<UILabel>();
+				Child(stats, stat).AddComponent<UISlider>();
+			Child(gang, "Name").AddComponent<UILabel>();
 			login.playerSprites.Add(gang);
 		}
 		screen.SetActive(true);
 	}
 
-	static GameObject NewChild(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
-
 	static UI2DSprite NewSprite(GameObject parent, string name, float alpha)
 	{
-		UI2DSprite sprite = NewChild(parent, name).AddComponent<UI2DSprite>();
+		UI2DSprite sprite = Child(parent, name).AddComponent<UI2DSprite>();
 		sprite.alpha = alpha;
 		return sprite;
 	}

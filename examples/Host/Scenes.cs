@@ -56,4 +56,45 @@ public static partial class Scenes
 				}
 		}
 	}
+
+	// ---- the objects the builders make ----
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		if (parent != null)
+			child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	public static UILabel Label(GameObject parent, string name, string text = null)
+	{
+		UILabel label = Child(parent, name).AddComponent<UILabel>();
+		if (text != null)
+			label.text = text;
+		return label;
+	}
+
+	// An NGUI button: a collider for the tap and a UIButton whose onClick runs the handler.
+	public static UIButton Button(GameObject parent, string name, EventDelegate.Callback onClick)
+	{
+		return Button(Child(parent, name), onClick);
+	}
+
+	public static UIButton Button(GameObject buttonObject, EventDelegate.Callback onClick)
+	{
+		buttonObject.AddComponent<BoxCollider>();
+		UIButton button = buttonObject.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(onClick));
+		return button;
+	}
+
+	// A popup the menu fades in and out (a widget at its root), closed at first.
+	public static GameObject Popup(string name)
+	{
+		GameObject popup = new GameObject(name);
+		popup.SetActive(false);
+		popup.AddComponent<UIWidget>();
+		return popup;
+	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Scenes;
 
 // The main menu's edit-team popup (TeamManager: an entry MemberN per gang member in team order, N
 // from 0 = the leader; clicking one picks or benches it) and new-troops popup (NewTroopsManager: an
@@ -12,7 +13,7 @@ public static class TeamScenes
 		MainMenuManager menu = Object.FindObjectOfType<MainMenuManager>();
 
 		// The upgrade panel opens the edit-team popup.
-		MenuButton(menu.upgradesPanel, "EditTeam", MainMenuButtonScript.Buttons.EDIT_TEAM);
+		MainMenuScene.MenuButton(menu.upgradesPanel, "EditTeam", MainMenuButtonScript.Buttons.EDIT_TEAM);
 
 		GameObject editTeam = menu.editTeamPopUp ?? Popup("EditTeamPopUp");
 		TeamManager team = editTeam.AddComponent<TeamManager>();
@@ -25,11 +26,11 @@ public static class TeamScenes
 		entry.nameLabel = Label(memberTemplate, "Name");
 		entry.statusLabel = Label(memberTemplate, "Status");
 		team.memberTemplate = entry;
-		MenuButton(editTeam, "Save", MainMenuButtonScript.Buttons.SAVE_EDIT_TEAM);
-		MenuButton(editTeam, "Close", MainMenuButtonScript.Buttons.CLOSE_EDIT_TEAM);
-		MenuButton(editTeam, "NewTroops", MainMenuButtonScript.Buttons.NEW_TROOP);
+		MainMenuScene.MenuButton(editTeam, "Save", MainMenuButtonScript.Buttons.SAVE_EDIT_TEAM);
+		MainMenuScene.MenuButton(editTeam, "Close", MainMenuButtonScript.Buttons.CLOSE_EDIT_TEAM);
+		MainMenuScene.MenuButton(editTeam, "NewTroops", MainMenuButtonScript.Buttons.NEW_TROOP);
 		// Opens the upgrade panel on the member last clicked.
-		MenuButton(editTeam, "Upgrade", MainMenuButtonScript.Buttons.UPGRADE);
+		MainMenuScene.MenuButton(editTeam, "Upgrade", MainMenuButtonScript.Buttons.UPGRADE);
 		menu.editTeamPopUp = editTeam;
 
 		GameObject newTroops = menu.newTroopsPopup ?? Popup("NewTroopsPopup");
@@ -43,7 +44,7 @@ public static class TeamScenes
 		TroopButton(troop, "Recruit", NewTroopButton.Buttons.RECRUIT);
 		TroopButton(troop, "Sell", NewTroopButton.Buttons.SELL);
 		troops.troopTemplate = troop;
-		MenuButton(newTroops, "Close", MainMenuButtonScript.Buttons.CLOSE_NEW_TROOP);
+		MainMenuScene.MenuButton(newTroops, "Close", MainMenuButtonScript.Buttons.CLOSE_NEW_TROOP);
 		menu.newTroopsPopup = newTroops;
 	}
 
@@ -71,36 +72,6 @@ public static class TeamScenes
 		FightClubButton(notice, "Agree");
 		FightClubButton(notice, "Cancel");
 		manager.notice = notice;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<UILabel>();
-	}
-
-	// A popup the menu fades in and out (a widget at its root), closed at first.
-	static GameObject Popup(string name)
-	{
-		GameObject popup = new GameObject(name);
-		popup.SetActive(false);
-		popup.AddComponent<UIWidget>();
-		return popup;
-	}
-
-	// An NGUI button handled by MainMenuButtonScript (its buttonID).
-	static void MenuButton(GameObject parent, string name, MainMenuButtonScript.Buttons buttonID)
-	{
-		GameObject button = Child(parent, name);
-		button.AddComponent<BoxCollider>();
-		button.AddComponent<MainMenuButtonScript>().buttonID = buttonID;
-		button.AddComponent<UIButton>();
 	}
 
 	static void TroopButton(NewTroop troop, string name, NewTroopButton.Buttons buttonID)

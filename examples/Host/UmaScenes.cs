@@ -3,6 +3,7 @@ using RootMotion;
 using RootMotion.FinalIK;
 using RootMotion.FinalIK.Demos;
 using UnityEngine;
+using static Scenes;
 
 // The UMA side of the scenes: the exercise scene with its dummy, the exercise blueprint prefab,
 // and the places of the small effects (Flicker on the opening title, Glitch2 and GlitchTest on the
@@ -166,12 +167,5 @@ public static class UmaScenes
 		Child(fighter, "NameLabel").AddComponent<GUITextController>();
 		GameObject probe = new GameObject("Probe", typeof(BoxCollider), typeof(Nothing));
 		probe.transform.position = new Vector3(0f, 0.5f, 1f);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return child;
 	}
 }
