@@ -1,5 +1,5 @@
-// Stand-in for the store plug-in: billing answers unpaid. Buy only records the request; only a
-// test's own CompletePurchase raises OnPurchaseSuccess.
+// Stand-in for the store plug-in: billing answers unpaid. Buy only records the request; no purchase
+// ever completes, so OnPurchaseSuccess is never raised here.
 using System;
 using UnityEngine;
 
@@ -16,12 +16,5 @@ public class UnityStoreKit
 	{
 		lastRequestedProductId = productId;
 		Debug.Log("purchase not completed: " + productId);
-	}
-
-	// Test only: a completed purchase of the product.
-	public void CompletePurchase(Product p)
-	{
-		if (OnPurchaseSuccess != null)
-			OnPurchaseSuccess(p);
 	}
 }
