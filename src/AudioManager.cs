@@ -8,8 +8,9 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
-	const string SFX_ON_KEY = "SFXOn";
-	const string BGM_ON_KEY = "BGMOn";
+	// The saved sound and music switches (1 on, 0 off), also shown by SettingsController.
+	public const string SFX_ON_KEY = "SFXOn";
+	public const string BGM_ON_KEY = "BGMOn";
 
 	private static AudioManager _instance;
 	public static AudioManager instance {
@@ -119,9 +120,8 @@ public class AudioManager : MonoBehaviour
 		return clip;
 	}
 
-	// Clips loaded by path are matched by name: each load of a path may give a new placeholder.
 	static bool HoldsClip(AudioSource source, AudioClip clip) {
-		return clip != null && source.clip != null && source.clip.name == clip.name;
+		return clip != null && source.clip == clip;
 	}
 
 	void PlaySFX(AudioClip clip, float volume, bool loop) {

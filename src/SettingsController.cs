@@ -8,9 +8,6 @@ using UnityEngine;
 /// </summary>
 public class SettingsController : MonoBehaviour
 {
-	private const string SFX_ON_KEY = "SFXOn";
-	private const string BGM_ON_KEY = "BGMOn";
-
 	public GameObject sfxOn;
 	public GameObject sfxOff;
 	public GameObject bgmOn;
@@ -26,8 +23,8 @@ public class SettingsController : MonoBehaviour
 
 	void OnEnable()
 	{
-		isSFXOn = saveData.GetInt(SFX_ON_KEY, 1) == 1;
-		isBGMOn = saveData.GetInt(BGM_ON_KEY, 1) == 1;
+		isSFXOn = saveData.GetInt(AudioManager.SFX_ON_KEY, 1) == 1;
+		isBGMOn = saveData.GetInt(AudioManager.BGM_ON_KEY, 1) == 1;
 		ShowSwitches();
 	}
 
@@ -47,8 +44,8 @@ public class SettingsController : MonoBehaviour
 
 	public void SaveSettings()
 	{
-		saveData.SetInt(SFX_ON_KEY, isSFXOn ? 1 : 0);
-		saveData.SetInt(BGM_ON_KEY, isBGMOn ? 1 : 0);
+		saveData.SetInt(AudioManager.SFX_ON_KEY, isSFXOn ? 1 : 0);
+		saveData.SetInt(AudioManager.BGM_ON_KEY, isBGMOn ? 1 : 0);
 	}
 
 	void ShowSwitches()
