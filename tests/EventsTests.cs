@@ -71,7 +71,7 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 		Run("click GenericPopup/OK");
 
 		// A later run shows the poster again, but no second reward.
-		NewRun();
+		Restart();
 		Resources.root = resourcesCopy;
 		LoadMainMenuToEvents();
 		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("GameEvents/XmasEvent/EventPanel/CenterAnchor/EventPoster") != null, 30f));
@@ -138,7 +138,7 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 		foreach (string id in new[] { "HG0010", "UB0010", "LB0010", "FG0010" })
 			Assert.Contains(id, PlayerDataController.instance.inventory.Values);
 
-		NewRun();
+		Restart();
 		SaveData.instance.SetInt("NewFeatureCanShowAgain", 0);
 		MainMenuManager menu = OpenMainMenu();
 		Run("wait 1");
@@ -158,12 +158,12 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 		Assert.False(menu.newFeatureManager.isActive);
 
 		// A new run shows it again; ticked when closed, it never shows after.
-		NewRun();
+		Restart();
 		LoadMainMenu();
 		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("NewFeatureManager/NewFeaturePopup") != null, 30f));
 		Run(DONT_SHOW_AGAIN, NEW_FEATURE_CLOSE, "wait 1");
 		Assert.Null(GameObject.Find("NewFeatureManager/NewFeaturePopup"));
-		NewRun();
+		Restart();
 		menu = OpenMainMenu();
 		Assert.False(menu.newFeatureManager.isActive);
 	}

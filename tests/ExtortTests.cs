@@ -110,7 +110,7 @@ public class ExtortTests : MainMenuFeatureTest
 		PlayerDataController.instance.extortCooldowns = new List<string> {
 			DateTime.Now.AddHours(2).ToString(), DateTime.MinValue.ToString()
 		};
-		NewRun();
+		Restart();
 		OpenMainMenu();
 
 		string screen = Run(OPEN_MAP, "wait 0.5", "dump");
@@ -193,7 +193,7 @@ public class ExtortTests : MainMenuFeatureTest
 		Run("quit");
 		float saved = SaveData.instance.GetFloat("ELAPSEDTIME", 0f);
 		Assert.InRange(saved, 1600f, 1700f);
-		NewRun();
+		Restart();
 		OpenMainMenu();
 
 		Assert.Matches(new Regex(@"HourlyFreeCash/Time: COLLECT IN 3[123]:\d\d\n"), Run("dump"));

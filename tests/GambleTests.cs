@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,22 +13,6 @@ public abstract class MainMenuFeatureTest : GameTest
 		PlayerDataController pdata = PlayerDataController.instance;
 		pdata.gangIndex = 0;
 		pdata.AddMemberDefaultGang("Hero");
-		ResetRunState();
-	}
-
-	// A new run of the program: besides the engine and the lazy singletons, the scripts' run-wide
-	// statics start over.
-	protected void NewRun()
-	{
-		Restart();
-		ResetRunState();
-	}
-
-	static void ResetRunState()
-	{
-		XmasEvent.didShowEvent = false;
-		HalloweenEvent.didShowEvent = false;
-		typeof(NewFeatureManager).GetField("isFirstRun", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 	}
 
 	// The gift and the new-feature panel were already seen, so the opening chain shows neither.

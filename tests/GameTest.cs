@@ -28,6 +28,10 @@ public abstract class GameTest : IDisposable
 			if (property != null && property.CanWrite && !type.ContainsGenericParameters)
 				property.SetValue(null, null);
 		}
+		// The scripts' run-wide statics start over too.
+		XmasEvent.didShowEvent = false;
+		HalloweenEvent.didShowEvent = false;
+		typeof(NewFeatureManager).GetField("isFirstRun", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 		Scenes.RegisterAll();
 	}
 

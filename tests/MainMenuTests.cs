@@ -7,25 +7,21 @@ using Xunit;
 // settings, quit, delete data, prestige, the scene changes, the stat upgrades and the upgrade panel,
 // the store, the customize and pet panels and the upgrade screen; then the rules they rest on (the
 // daily reward, the promotion timer, the ninja scene, the UI tap, the animation listing).
-public class MainMenuTests : GameTest
+// A new player's gang (the leader "Tester" and three minions) who has seen the free gift and put the
+// new-feature panel away, with the promotion timer just restarted: the main menu's opening chain then
+// shows only the day's reward.
+public abstract class MainMenuTest : GameTest
 {
-	const string DAILY_REWARD_OK = "DailyRewardManager/DailyRewardPopup/OK";
-	const string FOOTER = "MainMenu/Footer/";
-	const string HEADER = "MainMenu/Header/";
-	const string FRAME = "MainMenu/StatsFrame/";
-	const string UPGRADES = "UpgradesPopup/";
+	protected const string DAILY_REWARD_OK = "DailyRewardManager/DailyRewardPopup/OK";
 
-	static PlayerDataController pdata { get { return PlayerDataController.instance; } }
+	protected static PlayerDataController pdata { get { return PlayerDataController.instance; } }
 
-	// A new player's gang (the leader "Tester" of gang `gangIndex` and three minions) who has seen the
-	// free gift and put the new-feature panel away, with the promotion timer just restarted: the
-	// opening chain then shows only the day's reward.
-	public MainMenuTests()
+	protected MainMenuTest()
 	{
 		NewGang(0);
 	}
 
-	static void NewGang(int gangIndex)
+	protected static void NewGang(int gangIndex)
 	{
 		pdata.gangIndex = gangIndex;
 		pdata.AddMemberDefaultGang("Tester");
@@ -35,7 +31,7 @@ public class MainMenuTests : GameTest
 	}
 
 	// Loads the main menu, takes the daily reward and plays the opening chain to its end.
-	static MainMenuManager OpenMainMenu()
+	protected static MainMenuManager OpenMainMenu()
 	{
 		Run("scene mainmenu");
 		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find(DAILY_REWARD_OK) != null, 30f));
@@ -45,12 +41,20 @@ public class MainMenuTests : GameTest
 		return menu;
 	}
 
-	static string Label(string path)
+	protected static string Label(string path)
 	{
 		GameObject go = GameObject.Find(path);
 		Assert.NotNull(go);
 		return go.GetComponent<UILabel>().text;
 	}
+}
+
+public class MainMenuTests : MainMenuTest
+{
+	const string FOOTER = "MainMenu/Footer/";
+	const string HEADER = "MainMenu/Header/";
+	const string FRAME = "MainMenu/StatsFrame/";
+	const string UPGRADES = "UpgradesPopup/";
 
 	static bool IsActive(string path)
 	{

@@ -7,24 +7,11 @@ using Xunit;
 // models, a pending troop recruited and another sold, the fight club's choices, notice and Back;
 // then the team rules (the leader stays, the team stays full, Save without closing, the selected
 // member's upgrades) and the notice's Cancel.
-public class TeamTests : GameTest
+public class TeamTests : MainMenuTest
 {
 	const string EDIT_TEAM = "EditTeamPopUp/";
 	const string NEW_TROOPS = "NewTroopsPopup/";
 	const string NOTICE = "FightClub/NoticePopup";
-
-	static PlayerDataController pdata { get { return PlayerDataController.instance; } }
-
-	// A new player's gang (the leader "Tester" of gang 0 and three minions) who has seen the free
-	// gift and put the new-feature panel away, with the promotion timer just restarted.
-	public TeamTests()
-	{
-		pdata.gangIndex = 0;
-		pdata.AddMemberDefaultGang("Tester");
-		pdata.didReceiveMechaBugmanSet = true;
-		SaveData.instance.SetInt("NewFeatureCanShowAgain", 0);
-		PromotionManager.instance.ResetTimer();
-	}
 
 	// A saved level-`level` minion, as a battle's win leaves it.
 	static CharacterData NewMinion(int level)
@@ -46,15 +33,10 @@ public class TeamTests : GameTest
 		return troop;
 	}
 
-	// Loads the main menu, takes the daily reward, plays the opening chain to its end and opens the
-	// edit-team popup from the upgrade panel.
+	// Opens the main menu, then the edit-team popup from the upgrade panel.
 	static MainMenuManager OpenEditTeam()
 	{
-		Run("scene mainmenu");
-		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("DailyRewardManager/DailyRewardPopup/OK") != null, 30f));
-		Run("click DailyRewardManager/DailyRewardPopup/OK");
-		MainMenuManager menu = MainMenuManager.instance;
-		Assert.True(PlayerLoop.RunUntil(() => menu.canSetFocus, 30f));
+		MainMenuManager menu = OpenMainMenu();
 		Run("click MainMenu/Footer/UpgradeButton", "wait 1", "click UpgradesPopup/EditTeam", "wait 1");
 		Assert.True(menu.editTeamIsActive);
 		return menu;
@@ -63,13 +45,6 @@ public class TeamTests : GameTest
 	static string[] ActiveUids()
 	{
 		return Enumerable.Range(0, pdata.GetActiveMembersCount).Select(i => pdata.GetActiveMember(i).uid).ToArray();
-	}
-
-	static string Label(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.NotNull(go);
-		return go.GetComponent<UILabel>().text;
 	}
 
 	// ---- Jobs ----
