@@ -39,7 +39,9 @@ public class CPController : MonoBehaviour
 	private bool isKnockedDown;
 	private float knockdownTimer;
 
-	public bool onBlock { get; set; }
+	// Guard takes effect only while the fighter can act (not during the intros or a knockdown).
+	private bool _onBlock;
+	public bool onBlock { get { return _onBlock; } set { _onBlock = value && canAct; } }
 	public bool onSpecialAttackPattern { get; private set; }
 
 	public bool isAlive {

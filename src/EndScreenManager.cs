@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The end of a stage. A win gives the stage's XP to every member of the team and its cash to the
-/// player, moves the player on to the next stage (stage 0 is then behind him) and shows who
-/// levelled up; a loss offers a retry.
+/// player, raises the user level to the leader's, moves the player on to the next stage (stage 0 is
+/// then behind him) and shows who levelled up; a loss offers a retry.
 /// </summary>
 public class EndScreenManager : MonoBehaviour
 {
@@ -81,6 +81,8 @@ public class EndScreenManager : MonoBehaviour
 		if (isStage) {
 			playerDataController.cash += stage.cash;
 			playerDataController.isStage0 = false;
+			// The user level follows the gang leader's level.
+			playerDataController.userLevel = Mathf.Max(playerDataController.userLevel, playerDataController.GetMainMember.level);
 			if (playerDataController.stageLevel < StageListingData.instance.stageCount - 1) {
 				playerDataController.stageLevel++;
 			}

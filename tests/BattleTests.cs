@@ -95,6 +95,8 @@ public class BattleTests : GameTest
 		Assert.Contains("UI Root/EndScreen/WinPopup/Members/Member3/LevelUp: " + Localization.Get("LevelUp") + " 1 > 2\n", screen);
 		Assert.Equal(cash + 100, pdata.cash);
 		Assert.Equal(FIRST_STAGE + 1, pdata.stageLevel);
+		// The user level follows the leader's.
+		Assert.Equal(2, pdata.userLevel);
 
 		// The XP stays with the members.
 		Restart();
@@ -129,13 +131,15 @@ public class BattleTests : GameTest
 		NewGang(FIRST_STAGE);
 		Run("scene BattleDistrict1");
 		UI2DSprite stickCenter = JoyStickController.instance.joyStick.GetComponent<UI2DSprite>();
+		// Guard is refused while the dialogue runs.
+		Run("wait 0.5", "click GuardButton");
+		Assert.False(activePlayer.onBlock);
 		// The intro takes the controls: the stick has faded, guard and attack are refused.
 		Assert.True(PlayerLoop.RunUntil(() => SpawnManager.isShowTime, 20f));
 		Assert.Equal(0f, stickCenter.alpha);
 		Run("click GuardButton", "click AttackButton");
 		Assert.False(activePlayer.onBlock);
 		Assert.True(ActiveEnemies().All(e => e.currentHealthRatio == 1f));
-		Run("click GuardButton");
 
 		StartFight();
 		Assert.Equal(1f, stickCenter.alpha);

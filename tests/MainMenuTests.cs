@@ -234,7 +234,8 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Theory]
-	[InlineData("FightButton", "stageselect")]
+	// The stage-select screen is not in the first commit: the host goes on to the current stage.
+	[InlineData("FightButton", "BattleDistrict1")]
 	[InlineData("FightClubButton", "fightclub")]
 	[InlineData("ArenaButton", "Arena")]
 	public void FooterButtonsGoToTheirScenes(string button, string scene)
@@ -243,7 +244,7 @@ public class MainMenuTests : MainMenuTest
 
 		Run("click " + FOOTER + button);
 
-		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == scene, 3f));
+		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == scene, 10f));
 	}
 
 	// ---- Issue 6 ----

@@ -12,6 +12,15 @@ public static class BattleScenes
 	// LifeDisplay's enemy entries.
 	const int ENEMY_ENTRIES = 4;
 
+	// The stage-select screen is not in the first commit: stand in for it by going on to the
+	// loading scene, which loads the current stage.
+	[Scene("stageselect")]
+	static void BuildStageSelect()
+	{
+		Debug.Log("host: the stage-select screen is not in the first commit; going on to " + EndScreenManager.LOADING_SCENE);
+		Application.LoadLevel(EndScreenManager.LOADING_SCENE);
+	}
+
 	[Scene("gamescene")]
 	static void BuildLoading()
 	{
@@ -162,10 +171,9 @@ public static class BattleScenes
 		controller.joyStick.gameObject.AddComponent<UI2DSprite>();
 		controller.joyStickMarker = Child(joy, "Marker").transform;
 		SetSerializedField(controller, "attackButton", Button(joy, "AttackButton", controller.AttackPress).gameObject);
-		// A click on the guard button stands for the finger: the first puts it down (guard), the
-		// next lifts it (release).
-		bool isGuardHeld = false;
-		SetSerializedField(controller, "guardButton", Button(joy, "GuardButton", () => controller.SetGuard(isGuardHeld = !isGuardHeld)).gameObject);
+		// A click on the guard button stands for the finger: it puts it down (guard) while the
+		// fighter is not guarding, else lifts it (release).
+		SetSerializedField(controller, "guardButton", Button(joy, "GuardButton", () => controller.SetGuard(!CBattleManager.GetInstance().spawnManager.targetPlayerController.onBlock)).gameObject);
 		SetSerializedField(controller, "specialButton", Button(joy, "SpecialButton", controller.SpecialPress).gameObject);
 		SetSerializedField(controller, "switchButton", Button(joy, "SwitchButton", controller.SwitchDown).gameObject);
 		joy.SetActive(true);
