@@ -25,15 +25,14 @@ public class AudioManager : MonoBehaviour
 	private AudioSource bgmSource;
 	// One source per sound playing; a source is reused for the same clip or once it has stopped.
 	private readonly List<AudioSource> sfxSources = new List<AudioSource>();
-	private bool isSFXOn;
-	private bool isBGMOn;
+	// Read from the saved values each time, so a delete of the saved data switches both back on.
+	private bool isSFXOn { get { return PlayerPrefs.GetInt(SFX_ON_KEY, 1) == 1; } }
+	private bool isBGMOn { get { return PlayerPrefs.GetInt(BGM_ON_KEY, 1) == 1; } }
 
 	void Awake() {
 		DontDestroyOnLoad(gameObject);
 		bgmSource = gameObject.AddComponent<AudioSource>();
 		bgmSource.loop = true;
-		isSFXOn = PlayerPrefs.GetInt(SFX_ON_KEY, 1) == 1;
-		isBGMOn = PlayerPrefs.GetInt(BGM_ON_KEY, 1) == 1;
 	}
 
 	/// <summary>
@@ -81,7 +80,6 @@ public class AudioManager : MonoBehaviour
 	}
 
 	public void setSFXOn(bool on) {
-		isSFXOn = on;
 		PlayerPrefs.SetInt(SFX_ON_KEY, on ? 1 : 0);
 		if (!on) {
 			stop_allsfx();
@@ -89,7 +87,6 @@ public class AudioManager : MonoBehaviour
 	}
 
 	public void setBGMOn(bool on) {
-		isBGMOn = on;
 		PlayerPrefs.SetInt(BGM_ON_KEY, on ? 1 : 0);
 		if (!on) {
 			bgmSource.Stop();

@@ -123,6 +123,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	public FBLikesEvent fbLikesEvent;
 	public XmasEvent xmasEvent;
+	public HalloweenEvent halloweenEvent;
 
 	protected PlayerDataController _playerDataController;
 	protected PlayerDataController playerDataController {
@@ -715,6 +716,11 @@ public class MainMenuManager : MonoBehaviour {
 		yield return StartCoroutine (xmasEvent.ShowEventPopup ());
 		yield return new WaitForSeconds(0.5f);
 		while (dailyReward.isShown || xmasEvent.isActive || GenericPopupManager.instance.isActive) {
+			yield return new WaitForEndOfFrame();
+		}
+		yield return StartCoroutine (halloweenEvent.ShowEventPopup ());
+		yield return new WaitForSeconds(0.5f);
+		while (dailyReward.isShown || halloweenEvent.isActive || GenericPopupManager.instance.isActive) {
 			yield return new WaitForEndOfFrame();
 		}
 

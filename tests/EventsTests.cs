@@ -96,26 +96,21 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 	{
 		EventDetailsAroundToday("HalloweenEventDetails", "HALLOWEEN-TEST", "HG0013");
 		MainMenuManager menu = LoadMainMenuToEvents();
-		Assert.True(PlayerLoop.RunUntil(() => menu.gambleButton.isEnabled && menu.footer.activeSelf, 30f));
-		HalloweenEvent halloween = UnityEngine.Object.FindObjectOfType<HalloweenEvent>();
 
-		menu.StartCoroutine(halloween.ShowEventPopup());
-		Run("wait 0.5");
-		Assert.True(halloween.isActive);
+		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("GameEvents/HalloweenEvent/EventPanel/CenterAnchor/EventPoster") != null, 30f));
 		Assert.True(PlayerDataController.instance.isHalloweenEvent);
+		Assert.False(menu.gambleButton.isEnabled);
 		string screen = Run(HALLOWEEN_CLOSE, "wait 1", "dump");
 		Assert.Contains("GenericPopup/Message: HALLOWEEN EVENT\\n", screen);
 		screen = Run("click GenericPopup/OK", "wait 0.5", "dump");
 		Assert.Contains("GenericPopup/Message: Dracula Crown\\n", screen);
 		Assert.True(PlayerDataController.instance.DidReceiveEventReward("HALLOWEEN-TEST"));
 		Run("click GenericPopup/OK");
+		Assert.True(PlayerLoop.RunUntil(() => menu.gambleButton.isEnabled, 30f));
 
-		// Shown once a run: a second start shows nothing; the reward stays given.
-		menu.StartCoroutine(halloween.ShowEventPopup());
-		Run("wait 0.5");
-		Assert.False(halloween.isActive);
-		halloween.ShowRewardClaimConfirmationPopup();
-		Assert.False(GenericPopupManager.instance.isActive);
+		// Shown once a run: the menu opened again in the same run shows no poster.
+		menu = OpenMainMenu();
+		Assert.False(menu.halloweenEvent.isActive);
 	}
 
 	[Fact]

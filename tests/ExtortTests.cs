@@ -106,7 +106,8 @@ public class ExtortTests : MainMenuFeatureTest
 	public void SavedCooldownsHideTheButtonInALaterRun()
 	{
 		PlayerDataController.instance.hasSeenExtortTutorial = true;
-		PlayerDataController.instance.stageLevel = 5;
+		// The last stage: every district of the map is open.
+		PlayerDataController.instance.stageLevel = StageListingData.instance.stageCount - 1;
 		PlayerDataController.instance.extortCooldowns = new List<string> {
 			DateTime.Now.AddHours(2).ToString(), DateTime.MinValue.ToString()
 		};
@@ -118,6 +119,7 @@ public class ExtortTests : MainMenuFeatureTest
 		Assert.Null(GameObject.Find(CHINATOWN + "ExtortButton"));
 		Assert.Matches(new Regex(Regex.Escape(CHINATOWN) + @"Cooldown: 01:59:\d\d\n"), screen);
 		Assert.NotNull(GameObject.Find("ExtortMap/Districts/Docks/ExtortButton"));
+		Assert.NotNull(GameObject.Find("ExtortMap/Districts/CasinoStrip/ExtortButton"));
 	}
 
 	[Fact]

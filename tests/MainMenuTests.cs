@@ -208,7 +208,8 @@ public class MainMenuTests : MainMenuTest
 	{
 		OpenMainMenu();
 
-		Run("click " + FOOTER + "SettingsButton", "wait 0.5", "click SettingsPopUp/DeleteData");
+		// Sound switched off first: the delete switches it back on, as the popup then shows.
+		Run("click " + FOOTER + "SettingsButton", "wait 0.5", "click SettingsPopUp/SFXOn", "click SettingsPopUp/DeleteData");
 		Assert.Equal(Localization.Get("DeleteDataConfirm"), Label("GenericPopup/Message"));
 		Run("click GenericPopup/Yes", "wait 1.5");
 
@@ -216,6 +217,8 @@ public class MainMenuTests : MainMenuTest
 		Assert.Equal(-1, pdata.gangIndex);
 		Assert.Empty(pdata.kTeamMembers);
 		Assert.False(SaveData.instance.HasKey("DailyRewardDate"));
+		AudioManager.instance.play_sfx("Audio/SFX/Beep", Vector3.zero, 1f);
+		Assert.Contains(AudioManager.instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "Beep");
 	}
 
 	[Fact]

@@ -15,9 +15,9 @@ public static class EventsScene
 		XmasEvent xmas = Child(events, "XmasEvent").AddComponent<XmasEvent>();
 		AddPoster(xmas.gameObject, xmas.OnClickCloseButton);
 		menu.xmasEvent = xmas;
-		// Nothing in the menu starts this one: a test starts its ShowEventPopup.
 		HalloweenEvent halloween = Child(events, "HalloweenEvent").AddComponent<HalloweenEvent>();
 		AddPoster(halloween.gameObject, halloween.OnClickCloseButton);
+		menu.halloweenEvent = halloween;
 
 		menu.giftManager = new GameObject("GiftsManager").AddComponent<GiftsManager>();
 	}

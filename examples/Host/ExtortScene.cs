@@ -7,13 +7,17 @@ using static Scenes;
 // it, and the hourly free cash label and button.
 public static class ExtortScene
 {
-	// name, success rate (%), cooldown (hours), cash reward: one district opens per five stage levels.
+	// name, success rate (%), cooldown (hours), cash reward: one district opens per five stage levels,
+	// so the stage listing's 40 stages open all 8.
 	static readonly object[][] DISTRICTS = {
 		new object[] { "Chinatown", 80f, 1f, 100 },
 		new object[] { "Docks", 70f, 2f, 200 },
 		new object[] { "Red Light District", 60f, 3f, 400 },
 		new object[] { "Financial District", 50f, 4f, 800 },
 		new object[] { "Uptown", 40f, 6f, 1600 },
+		new object[] { "Harbor", 35f, 8f, 3200 },
+		new object[] { "Old Town", 30f, 10f, 6400 },
+		new object[] { "Casino Strip", 25f, 12f, 12800 },
 	};
 
 	[ScenePart("mainmenu")]
