@@ -591,7 +591,7 @@ public class CharacterData
 	/// </summary>
 	private void LevelUp (float charExp)
 	{
-		if (charExp >= currentLevelRequiredExp) {
+		if (charExp >= currentLevelRequiredExp && level < 99) {
 			exp -= currentLevelRequiredExp; //leaves left over XP
 			level++; //increments level
 			LevelUp (exp); //recursive call to level up

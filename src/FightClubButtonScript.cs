@@ -59,6 +59,7 @@ public class FightClubButtonScript : MonoBehaviour
 
         if (gameObject.name.Contains("Cancel"))
         {
+            FightClubManager.instance.showNoticeTempValue = FightClubManager.instance.showNotice;
             FightClubManager.instance.notice.SetActive(false);
         }
     }

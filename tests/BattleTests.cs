@@ -221,29 +221,6 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void StatusBarStaysAboveTheHipsFacingTheCamera()
-	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		camera.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
-		GameObject character = new GameObject("Character");
-		GameObject hips = new GameObject("mixamorig:Hips");
-		hips.transform.SetParent(character.transform);
-		GameObject bar = new GameObject("StatusBar", typeof(SpriteRenderer));
-		bar.SetActive(false);
-		bar.transform.SetParent(character.transform);
-		bar.AddComponent<StatusBarDisplay>().hpBar = new GameObject("HP", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-		bar.SetActive(true);
-
-		hips.transform.position = new Vector3(1f, 1f, 2f);
-		Run("wait 0.1");
-
-		Assert.Equal(new Vector3(1f, 2f, 0f), bar.transform.position);
-		Assert.Equal(camera.transform.rotation, bar.transform.rotation);
-		Assert.Equal(-20, bar.GetComponent<SpriteRenderer>().sortingOrder);
-	}
-
-	[Fact]
 	public void CameraFollowsTheFighterAndGoesFirstPersonWhileGuarding()
 	{
 		NewGang(FIRST_STAGE);

@@ -157,6 +157,12 @@ public class DataTests : GameTest
 		Assert.False(leader.AddXP(1000000f));
 		Assert.Equal(99, leader.level);
 		Assert.Equal(1000100f, leader.exp);
+
+		// Levels gained in one call stop at 99 too.
+		leader.level = 98;
+		leader.exp = 0f;
+		Assert.True(leader.AddXP(1000000f));
+		Assert.Equal(99, leader.level);
 	}
 
 	[Fact]

@@ -106,6 +106,22 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
+	public void StatusBarStaysAboveTheHipsFacingTheCamera()
+	{
+		Run("scene effects");
+		Camera.main.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
+
+		Find("Fighter/mixamorig:Hips").position = new Vector3(1f, 1f, 2f);
+		Run("wait 0.1");
+
+		Transform bar = Find("Fighter/StatusBar");
+		Assert.Equal(new Vector3(1f, 2f, 0f), bar.position);
+		Assert.Equal(Camera.main.transform.rotation, bar.rotation);
+		Assert.Equal(-20, bar.GetComponent<SpriteRenderer>().sortingOrder);
+		Assert.Equal(-19, Find("Fighter/StatusBar/HPBar").GetComponent<SpriteRenderer>().sortingOrder);
+	}
+
+	[Fact]
 	public void ProbeLogsItsColliderPositionEachFrame()
 	{
 		Run("scene effects");

@@ -59,6 +59,7 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 
 		Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("GameEvents/XmasEvent/EventPanel/CenterAnchor/EventPoster") != null, 30f));
 		Assert.True(PlayerDataController.instance.isXmasEvent);
+		Assert.Contains("popup: GameEvents/XmasEvent/EventPanel/CenterAnchor/EventPoster\n", Run("dump"));
 		string screen = Run(XMAS_CLOSE, "wait 1", "dump");
 		Assert.Contains("GenericPopup/Title: RECEIVED GIFT\n", screen);
 		Assert.Contains("GenericPopup/Message: CHRISTMAS EVENT\\n", screen);

@@ -204,6 +204,18 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Fact]
+	public void PinchingMovesTheZoomOffsetBothWaysWithinItsClamp()
+	{
+		MainMenuManager menu = OpenMainMenu();
+		System.Reflection.FieldInfo offset = typeof(MainMenuManager).GetField("offset", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+		Run("pinch out");
+		Assert.Equal(-2.5f, ((Vector3)offset.GetValue(menu)).z);
+		Run("pinch in");
+		Assert.Equal(-5.5f, ((Vector3)offset.GetValue(menu)).z);
+	}
+
+	[Fact]
 	public void DeleteDataAsksThenWipesTheDataAndGoesToTheOpeningScreen()
 	{
 		OpenMainMenu();

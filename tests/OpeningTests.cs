@@ -47,6 +47,10 @@ public class OpeningTests : GameTest
 
 		Assert.Contains("GenericPopup/Message: " + Localization.Get("LoginError2") + "\n", Run("dump"));
 		Assert.Equal("characterselect", Application.loadedLevelName);
+
+		// Another name typed in its place is taken.
+		Run("click GenericPopup/OK", "wait 0.5", "type NameInput Bob", "click Submit", "wait 2");
+		Assert.Equal("Bob", PlayerDataController.instance.name);
 	}
 
 	[Fact]

@@ -207,5 +207,7 @@ public class TeamTests : MainMenuTest
 		Assert.True(FightClubManager.instance.showNotice);
 		Run("click Panel");
 		Assert.NotNull(GameObject.Find(NOTICE));
+		// The unsaved tick was dropped: the notice opens unticked.
+		Assert.NotNull(GameObject.Find(NOTICE + "/Check"));
 	}
 }

@@ -33,6 +33,8 @@ public static class Commands
 					GameObject go = GameObject.Find(arg);
 					if (go == null)
 						return "no active object " + arg + "\n";
+					if (Camera.main == null)
+						return "no main camera in this scene\n";
 					Collider collider = go.GetComponentInChildren<Collider>();
 					Vector3 point = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
 					Input.SimulateMouse(0, true, point);
@@ -52,9 +54,25 @@ public static class Commands
 					UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 					if (input == null)
 						return "no active input " + nameText[0] + "\n";
+					input.value = "";
 					foreach (char c in nameText.Length > 1 ? nameText[1] : "")
 						input.TypeCharacter(c);
 					PlayerLoop.Frame();
+					return "";
+				}
+			case "pinch":
+				{
+					// Two fingers about the screen's centre, closing (in) or spreading (out) by 10 pixels a
+					// frame each, for half a second.
+					if (arg != "in" && arg != "out")
+						return "pinch in or pinch out\n";
+					float step = arg == "in" ? -10f : 10f;
+					for (int i = 1; i <= 30; i++)
+					{
+						float half = 300f + step * i;
+						Input.SimulateTouches(Finger(640f - half, -step), Finger(640f + half, step));
+						PlayerLoop.Frame();
+					}
 					return "";
 				}
 			case "wait":
@@ -74,7 +92,12 @@ public static class Commands
 		}
 	}
 
-	// The screen: the loaded scene, the open popups, every active label with its text and every active
+	static Touch Finger(float x, float dx)
+	{
+		return new Touch { phase = TouchPhase.Moved, position = new Vector2(x, 360f), deltaPosition = new Vector2(dx, 0f), deltaTime = Time.unscaledDeltaTime };
+	}
+
+	// The screen: the loaded scene, the open popups and event posters, every active label with its text and every active
 	// slider or progress bar with its value.
 	public static string Dump()
 	{
@@ -82,7 +105,7 @@ public static class Commands
 		sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
 		foreach (GameObject go in PlayerLoop.SceneObjects().Where(g => g != null && g.activeInHierarchy))
 		{
-			if (go.name.EndsWith("Popup", StringComparison.OrdinalIgnoreCase))
+			if (go.name.EndsWith("Popup", StringComparison.OrdinalIgnoreCase) || go.name.EndsWith("Poster", StringComparison.OrdinalIgnoreCase))
 				sb.Append("popup: ").Append(PathOf(go.transform)).Append('\n');
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 // The example host: it plays Unity's part. It registers the scene builders and prefab factories,
@@ -7,6 +8,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		// The device's locale: a phone set to US English (the game formats money as currency).
+		CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
 		Scenes.RegisterAll();
 		Application.LoadLevel(args.Length > 0 ? args[0] : "OpeningScreen");
 		PlayerLoop.Frame();

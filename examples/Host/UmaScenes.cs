@@ -8,7 +8,7 @@ using static Scenes;
 // The UMA side of the scenes: the exercise scene with its dummy, the exercise blueprint prefab,
 // and the places of the small effects (Flicker on the opening title, Glitch2 and GlitchTest on the
 // stats panel's glitch sprites, and an "effects" scene holding a fill indicator, a fighter with its
-// status bar and label, and a collider probe).
+// hips, status bar and label, and a collider probe).
 public static class UmaScenes
 {
 	// Bone links of each of the blueprint's 12 hit points (the counts UMACharacterExercise indexes).
@@ -18,6 +18,9 @@ public static class UmaScenes
 	static void BuildExercise()
 	{
 		UMAMakerLegacy maker = new GameObject("UMAKit Legacy", typeof(UMAMakerLegacy)).GetComponent<UMAMakerLegacy>();
+		GameObject camera = new GameObject("Main Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 1f, -3f);
 
 		// The dummy: a minion's body built by the maker, set up from the blueprint by
 		// UMACharacterExercise.
@@ -159,11 +162,15 @@ public static class UmaScenes
 		indicator.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200, 20), new Rect(0f, 0f, 200f, 20f), Vector2.zero, 100f);
 		indicator.AddComponent<FilledSpriteControllerLeftAlign>();
 
-		// A fighter with its status bar (kept upright) and its screen label, and a collider that
-		// logs where it is.
+		// A fighter with its hips, its status bar (kept upright, above the hips and facing the camera)
+		// and its screen label, and a collider that logs where it is.
 		GameObject fighter = new GameObject("Fighter");
 		fighter.transform.position = new Vector3(2f, 0f, 0f);
-		Child(fighter, "StatusBar").AddComponent<FixRotation>();
+		Child(fighter, "mixamorig:Hips").transform.localPosition = new Vector3(0f, 1f, 0f);
+		GameObject statusBar = Child(fighter, "StatusBar");
+		statusBar.AddComponent<FixRotation>();
+		statusBar.AddComponent<SpriteRenderer>();
+		statusBar.AddComponent<StatusBarDisplay>().hpBar = Child(statusBar, "HPBar").AddComponent<SpriteRenderer>();
 		Child(fighter, "NameLabel").AddComponent<GUITextController>();
 		GameObject probe = new GameObject("Probe", typeof(BoxCollider), typeof(Nothing));
 		probe.transform.position = new Vector3(0f, 0.5f, 1f);

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input, Touch, TouchPhase, KeyCode and Screen: the host simulates the mouse and keys
-// for one frame; there are no touches; the screen is 1280 x 720.
+// Stand-in for Unity's Input, Touch, TouchPhase, KeyCode and Screen: the host simulates the mouse, the keys
+// and the touches for one frame; the screen is 1280 x 720.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,7 @@ namespace UnityEngine
 		static readonly List<KeyCode> keys = new List<KeyCode>(), nextKeys = new List<KeyCode>();
 		static readonly List<(int button, bool down)> nextMouse = new List<(int, bool)>();
 		static Vector3 nextMousePosition;
+		static Touch[] touches = new Touch[0], nextTouches = new Touch[0];
 
 		// Host side: the key is down for the next frame only.
 		public static void SimulateKeyDown(KeyCode key) { nextKeys.Add(key); }
@@ -22,14 +23,17 @@ namespace UnityEngine
 			nextMousePosition = position;
 		}
 
+		// Host side: the fingers on the screen for the next frame only.
+		public static void SimulateTouches(params Touch[] fingers) { nextTouches = fingers; }
+
 		public static bool GetMouseButtonDown(int button) { return down[button]; }
 		public static bool GetMouseButtonUp(int button) { return up[button]; }
 		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static Vector3 mousePosition { get; private set; }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 
 		internal static void BeginFrame()
 		{
@@ -43,6 +47,8 @@ namespace UnityEngine
 				mousePosition = nextMousePosition;
 			}
 			keys.AddRange(nextKeys);
+			touches = nextTouches;
+			nextTouches = new Touch[0];
 			nextMouse.Clear();
 			nextKeys.Clear();
 		}
@@ -52,6 +58,7 @@ namespace UnityEngine
 			Array.Clear(down, 0, 3);
 			Array.Clear(up, 0, 3);
 			keys.Clear();
+			touches = new Touch[0];
 		}
 
 		internal static void Reset()
@@ -60,6 +67,7 @@ namespace UnityEngine
 			Array.Clear(held, 0, 3);
 			nextMouse.Clear();
 			nextKeys.Clear();
+			nextTouches = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
 	}
