@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// One district of the extortion map. Its button raises OnExtort; while its cooldown runs the button is
-/// hidden and the label counts down the time left.
+/// hidden.
 /// </summary>
 public class ExtortDistrict : MonoBehaviour
 {
@@ -20,7 +20,6 @@ public class ExtortDistrict : MonoBehaviour
 	public float cooldownDuration;
 	public int cashReward;
 	public UIButton extortButton;
-	public UILabel cooldownLabel;
 
 	public DateTime cooldownTime { get; set; }
 
@@ -42,16 +41,7 @@ public class ExtortDistrict : MonoBehaviour
 
 	void Update()
 	{
-		bool cooling = onCooldown;
-
-		extortButton.gameObject.SetActive(!cooling);
-		cooldownLabel.gameObject.SetActive(cooling);
-
-		if (cooling)
-		{
-			TimeSpan left = cooldownTime - DateTime.Now;
-			cooldownLabel.text = string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
-		}
+		extortButton.gameObject.SetActive(!onCooldown);
 	}
 
 	public void OnClickExtort()

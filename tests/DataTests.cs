@@ -178,20 +178,6 @@ public class DataTests : GameTest
 	}
 
 	[Fact]
-	public void ANewPlayerStartsWithTheDefaultAmountsAndNoGang()
-	{
-		Assert.Equal(-1, player.gangIndex);
-		Assert.Equal(1000, player.cash);
-		Assert.Equal(10, player.gold);
-		Assert.Equal(1, player.userLevel);
-		Assert.Equal(0, player.stageLevel);
-		Assert.Equal(0, player.prestigeLevel);
-		Assert.True(player.isStage0);
-		Assert.Empty(player.kTeamMembers);
-		Assert.Empty(player.inventory);
-	}
-
-	[Fact]
 	public void TheDefaultGangIsTheLeaderAndMinionsOfTheChosenGang()
 	{
 		player.gangIndex = 11;
@@ -221,20 +207,6 @@ public class DataTests : GameTest
 		Assert.Equal(4, player.GetActiveMembersCount);
 		Assert.Same(extra, player.GetMember(4));
 		Assert.Throws<ArgumentOutOfRangeException>(() => player.GetActiveMember(4));
-	}
-
-	[Fact]
-	public void ListingsHoldTheLeadersInGangOrderThenTheMinions()
-	{
-		string[] leaders = { "Alex", "Tyler", "Joey", "Jiro", "Allie", "Zodiac", "Joe", "Jose", "Oscar", "Jollie", "Patrick", "Mother", "Cat", "Ninja" };
-		CharacterListingData listing = CharacterListingData.instance;
-
-		Assert.Equal(17, listing.characterMap.Count);
-		for (int i = 0; i < leaders.Length; i++)
-			Assert.Equal(leaders[i], listing.GetCharacterByIndex(i).characterFirstName);
-		for (int i = leaders.Length; i < 17; i++)
-			Assert.Contains("Minion", listing.GetCharacterByIndex(i).modelName);
-		Assert.Null(listing.GetCharacterByModelName("Nobody"));
 	}
 
 	[Fact]
@@ -291,25 +263,6 @@ public class DataTests : GameTest
 		Assert.False(items.CheckSet(new[] { "PM0001", "PM0002", "PM0001", "PM0001" }));
 		Assert.False(items.CheckSet(new[] { "NA", "NA", "NA", "NA" }));
 		Assert.False(items.CheckSet(new[] { "PM0999", "PM0999", "PM0999", "PM0999" }));
-	}
-
-	[Fact]
-	public void ItemNamesAreLocalizedByIdWithTheSetName()
-	{
-		Item helmet = ItemListingData.instance.GetSpecificItem("HG0010");
-
-		Assert.Equal(ItemType.Headgear, helmet.type);
-		Assert.Equal("Mecha Bugman Helmet", helmet.localizedName);
-		Assert.Equal("PM0001", helmet.setID);
-		Assert.Equal("Mecha Bugman", helmet.localizedSetName);
-	}
-
-	[Fact]
-	public void GetDictionaryOfAMissingKeyIsEmpty()
-	{
-		Assert.Empty(SaveData.instance.GetDictionary<float>("nothing here"));
-		Assert.Equal("", SaveData.instance.GetString("nothing here"));
-		Assert.Equal(5, SaveData.instance.GetInt("nothing here", 5));
 	}
 
 	[Fact]

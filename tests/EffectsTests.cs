@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: the small effects, each run by Unity's messages where its scene places it.
+// The small effects, each run by Unity's messages where its scene places it.
 public class EffectsTests : GameTest
 {
 	static Transform Find(string path)

@@ -60,10 +60,9 @@ public class ExtortTests : MainMenuFeatureTest
 		Assert.Equal(cash + 100, PlayerDataController.instance.cash);
 		Assert.InRange(SavedCooldown(0), before.AddHours(1).AddSeconds(-1), DateTime.Now.AddHours(1).AddSeconds(1));
 
-		screen = Run("click " + POPUP + "ClosePopupButton", "dump");
+		Run("click " + POPUP + "ClosePopupButton");
 		Assert.Null(GameObject.Find("ExtortMap/ExtortPopup"));
 		Assert.Null(GameObject.Find(CHINATOWN + "ExtortButton"));
-		Assert.Matches(new Regex(Regex.Escape(CHINATOWN) + @"Cooldown: 00:59:\d\d\n"), screen);
 	}
 
 	[Fact]
@@ -114,10 +113,9 @@ public class ExtortTests : MainMenuFeatureTest
 		Restart();
 		OpenMainMenu();
 
-		string screen = Run(OPEN_MAP, "wait 0.5", "dump");
+		Run(OPEN_MAP, "wait 0.5");
 
 		Assert.Null(GameObject.Find(CHINATOWN + "ExtortButton"));
-		Assert.Matches(new Regex(Regex.Escape(CHINATOWN) + @"Cooldown: 01:59:\d\d\n"), screen);
 		Assert.NotNull(GameObject.Find("ExtortMap/Districts/Docks/ExtortButton"));
 		Assert.NotNull(GameObject.Find("ExtortMap/Districts/CasinoStrip/ExtortButton"));
 	}

@@ -113,27 +113,15 @@ public class GambleTests : MainMenuFeatureTest
 		Assert.Contains(UI + "Winnings: 0\n", screen);
 		screen = Guess(LOW, 1);
 		Assert.Contains(UI + "Winnings: 4\n", screen);
+		// Each win raises the stake by one and the reward to twice the stake.
+		Assert.Contains(UI + "Bet: 3\n", screen);
+		Assert.Contains(UI + "Reward: 6\n", screen);
 
 		Run(TAKE, "wait 1");
 		Assert.Equal(13, PlayerDataController.instance.gold);
 		Assert.Null(GameObject.Find("GambleHighLowManager/GambleUI"));
 		Assert.Equal(menu.mainMenuCharacters[0].mainMenuPos, menu.mainMenuCharacters[0].gameObject.transform.localPosition);
 		Assert.True(menu.canSetFocus);
-	}
-
-	[Fact]
-	public void AWinRaisesTheStakeByOneAndTheRewardToTwiceTheStake()
-	{
-		PlayerDataController.instance.gold = 10;
-		OpenMainMenu();
-		Run("click MainMenu/Footer/GambleButton", BET, FIRST_DEAL);
-		Guess(HIGH, 13);
-		Run(BET, NEXT_DEAL);
-
-		string screen = Guess(HIGH, 13);
-
-		Assert.Contains(UI + "Bet: 3\n", screen);
-		Assert.Contains(UI + "Reward: 6\n", screen);
 	}
 
 	[Fact]
@@ -186,6 +174,10 @@ public class GambleTests : MainMenuFeatureTest
 
 		Assert.Null(GameObject.Find("GambleHighLowManager/GambleUI"));
 		Assert.Equal(9, PlayerDataController.instance.gold);
+
+		// The table opens again.
+		Run("click MainMenu/Footer/GambleButton");
+		Assert.NotNull(GameObject.Find("GambleHighLowManager/GambleUI"));
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The main menu (issues 5 and 6): its start and opening chain, taps on members and unlockables,
+// The main menu: its start and opening chain, taps on members and unlockables,
 // settings, quit, delete data, prestige, the scene changes, the stat upgrades and the upgrade panel,
 // the store, the customize and pet panels and the upgrade screen; then the rules they rest on (the
 // daily reward, the promotion timer, the ninja scene, the UI tap, the animation listing).
@@ -72,7 +72,7 @@ public class MainMenuTests : MainMenuTest
 		return menu.mainMenuCharacters.Skip(1).First(c => GameObject.Find(c.gameObject.name) == c.gameObject);
 	}
 
-	// ---- Issue 5 ----
+	// ---- The menu ----
 
 	[Fact]
 	public void StartLoadsTheGangSceneMembersAndUnlockablesThenEnablesTheMenu()
@@ -262,7 +262,7 @@ public class MainMenuTests : MainMenuTest
 		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == scene, 10f));
 	}
 
-	// ---- Issue 6 ----
+	// ---- Upgrades and the store ----
 
 	static StatsUpgradeController OpenUpgrades()
 	{
@@ -382,7 +382,7 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Fact]
-	public void GoldOpensTheGoldStoreItemsFadeUpAndBuyGoldAddsNoGold()
+	public void GoldOpensTheGoldStoreItemsFadeUpAndBuyGoldAddsGoldOnlyOnceThePurchaseCompletes()
 	{
 		MainMenuManager menu = OpenMainMenu();
 		int gold = pdata.gold;
@@ -400,6 +400,9 @@ public class MainMenuTests : MainMenuTest
 		Run("click StorePopUp/GoldPanel/Gold1", "wait 0.5");
 		Assert.Equal("gold_100", UnityStoreKit.Instance.lastRequestedProductId);
 		Assert.Equal(gold, pdata.gold);
+		// Once the purchase completes, the product's amount of gold comes.
+		UnityStoreKit.Instance.CompletePurchase(new Product { productAmount = 100 });
+		Assert.Equal(gold + 100, pdata.gold);
 
 		Run("click StorePopUp/Close");
 		Assert.False(menu.storePopUp.activeSelf);

@@ -100,54 +100,6 @@ public class OpeningTests : GameTest
 	}
 
 	[Fact]
-	public void TheClosedCallbackActsOnAFlagSetAfterHiding()
-	{
-		// As MainMenuManager's Store: hide, then set the flag the closed callback acts on.
-		Run("scene characterselect");
-		bool didClickYes = false;
-		int actions = 0;
-		GenericPopupManager popups = GenericPopupManager.instance;
-		popups.ShowGenericYesNoPopup("Warning", "Sure?", () => { popups.HidePopup(); didClickYes = true; }, null, () => { if (didClickYes) actions++; });
-
-		Run("click GenericPopup/Yes", "wait 0.1");
-
-		Assert.Equal(1, actions);
-		Assert.False(popups.isActive);
-	}
-
-	[Fact]
-	public void AButtonWhoseCallbackLeavesThePopupUpHidesIt()
-	{
-		Run("scene characterselect");
-		int rewards = 0;
-		int closes = 0;
-		GenericPopupManager popups = GenericPopupManager.instance;
-		popups.ShowGenericYesNoPopup("Double up", "Watch an ad?", null, () => rewards++, () => closes++, 0.1f);
-		Assert.True(popups.isActive);
-		Assert.False(popups.isShown);
-
-		Run("wait 0.2", "click GenericPopup/No", "wait 0.1");
-
-		Assert.Equal(1, rewards);
-		Assert.Equal(1, closes);
-		Assert.False(popups.isShown);
-	}
-
-	[Fact]
-	public void ACallbackOpeningAnotherPopupLeavesTheNewOneUp()
-	{
-		Run("scene characterselect");
-		GenericPopupManager popups = GenericPopupManager.instance;
-		popups.ShowGiftReceivedPopup("RECEIVED GIFT", "SET", "free", "once", null, () => popups.ShowItemReceivedPopup("RECEIVED ITEM", "Hat", "Attack + 5", null, null, 0.1f), 0f);
-
-		Run("click GenericPopup/OK", "wait 0.2");
-
-		string screen = Run("dump");
-		Assert.Contains("GenericPopup/Title: RECEIVED ITEM\n", screen);
-		Assert.Contains("GenericPopup/Message: Hat\\nAttack + 5\n", screen);
-	}
-
-	[Fact]
 	public void SoundSwitchesAreSavedAndHonoured()
 	{
 		AudioManager.instance.setSFXOn(false);

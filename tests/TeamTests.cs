@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Edit team, new troops and the fight club (issue 7): changing the fighting team reloads the menu's
+// Edit team, new troops and the fight club: changing the fighting team reloads the menu's
 // models, a pending troop recruited and another sold, the fight club's choices, notice and Back;
 // then the team rules (the leader stays, the team stays full, Save without closing, the selected
 // member's upgrades) and the notice's Cancel.

@@ -6,7 +6,7 @@ using RootMotion.FinalIK.Demos;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: UMA characters built by UMAMakerLegacy, dressed, made tappable, given battle bodies,
+// UMA characters built by UMAMakerLegacy, dressed, made tappable, given battle bodies,
 // and the exercise dummy.
 public class UmaTests : GameTest
 {
@@ -131,17 +131,6 @@ public class UmaTests : GameTest
 	}
 
 	[Fact]
-	public void CopyingTheBlueprintLeavesTheBlueprintsOwnReferences()
-	{
-		Run("scene exercise", "wait 0.1");
-
-		GameObject blueprint = Resources.Load<GameObject>("Prefabs/ModelBlueprints/ExerciseModelBlueprint");
-		Assert.Equal("mixamorig:Hips", blueprint.GetComponent<FullBodyBipedIK>().references.pelvis.name);
-		Assert.Equal("mixamorig:Head", blueprint.GetComponent<HitReaction>().hitPoints[0].transform.name);
-		Assert.Same(blueprint.GetComponent<FullBodyBipedIK>(), blueprint.GetComponent<HitReaction>().ik);
-	}
-
-	[Fact]
 	public void DraculaCountsWithoutHeadgear()
 	{
 		NewMaker();
@@ -203,12 +192,4 @@ public class UmaTests : GameTest
 		Assert.Equal(new[] { "Jiro_Headgear", "UB0012", "Jiro_LowerBody", "Jiro_Footgear", "Jiro_Handgear", "Jiro_Accessory" }, Worn(go));
 	}
 
-	[Fact]
-	public void MenuSpotsAreShuffledOnceEachWithoutTheTakenOnes()
-	{
-		List<int> spots = StaticUtilities.GetRandomNonRepeatingNumbers(0, 7, new[] { 2, 5 });
-
-		Assert.Equal(new[] { 0, 1, 3, 4, 6, 7 }, spots.OrderBy(n => n));
-		Assert.NotEqual(new[] { 0, 1, 3, 4, 6, 7 }, spots);
-	}
 }

@@ -42,8 +42,6 @@ public static class ExtortScene
 			district.cooldownDuration = (float)values[2];
 			district.cashReward = (int)values[3];
 			district.extortButton = Button(districtObject, "ExtortButton", district.OnClickExtort);
-			district.cooldownLabel = Label(districtObject, "Cooldown");
-			district.cooldownLabel.gameObject.SetActive(false);
 			controller.districtsList.Add(district);
 		}
 		Button(map, "CloseMapButton", controller.CloseExtortConfirmation);

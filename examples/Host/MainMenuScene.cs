@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using static Scenes;
 
-// The main menu (the hub): MainMenuManager with the objects it looks up and is wired to (GAPS.md 4),
+// The main menu (the hub): MainMenuManager with the objects it looks up and is wired to,
 // the header, the footer, the stats frame, the settings, store, upgrade, customize, pet and daily
 // reward popups, and the prefabs it loads: the gang scenes, the scene light and the hideout
 // unlockables. The gamble table, the extortion map, the events, the gifts and the new-feature panel

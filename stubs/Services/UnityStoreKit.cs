@@ -1,5 +1,5 @@
-// Stand-in for the store plug-in: billing answers unpaid. Buy only records the request; no purchase
-// ever completes, so OnPurchaseSuccess is never raised here.
+// Stand-in for the store plug-in: billing answers unpaid. Buy only records the request; only a
+// test's own CompletePurchase raises OnPurchaseSuccess.
 using System;
 using UnityEngine;
 
@@ -16,5 +16,12 @@ public class UnityStoreKit
 	{
 		lastRequestedProductId = productId;
 		Debug.Log("purchase not completed: " + productId);
+	}
+
+	// Test only: a completed purchase of the product.
+	public void CompletePurchase(Product product)
+	{
+		if (OnPurchaseSuccess != null)
+			OnPurchaseSuccess(product);
 	}
 }

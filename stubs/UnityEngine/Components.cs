@@ -15,9 +15,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public void SetInteger(string name, int value) { ints[name] = value; }
 		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		// A trigger reads as a bool that is true once set, as in Unity.
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetTrigger(string name) { bools[name] = true; }
 
 		// A stable 32-bit hash of the name (FNV-1a).

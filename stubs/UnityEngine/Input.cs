@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class Input
 	{
-		static readonly bool[] down = new bool[3], up = new bool[3], held = new bool[3];
+		static readonly bool[] down = new bool[3], up = new bool[3];
 		static readonly List<KeyCode> keys = new List<KeyCode>(), nextKeys = new List<KeyCode>();
 		static readonly List<(int button, bool down)> nextMouse = new List<(int, bool)>();
 		static Vector3 nextMousePosition;
@@ -28,9 +28,7 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return down[button]; }
 		public static bool GetMouseButtonUp(int button) { return up[button]; }
-		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
@@ -43,7 +41,6 @@ namespace UnityEngine
 					down[button] = true;
 				else
 					up[button] = true;
-				held[button] = isDown;
 				mousePosition = nextMousePosition;
 			}
 			keys.AddRange(nextKeys);
@@ -64,7 +61,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			EndFrame();
-			Array.Clear(held, 0, 3);
 			nextMouse.Clear();
 			nextKeys.Clear();
 			nextTouches = new Touch[0];

@@ -34,7 +34,5 @@ namespace UnityEngine
 		// (0: every frame). Invokes go on while the object is inactive; they end when it is destroyed.
 		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { PlayerLoop.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvokes(this, methodName); }
 	}
 }

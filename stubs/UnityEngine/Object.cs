@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal bool destroyed, dying;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return (other == null || other is Object) && this == (Object)other; }
 		public override int GetHashCode() { return id; }
@@ -33,7 +32,6 @@ namespace UnityEngine
 
 		// Destroyed at the end of the frame (OnDisable, then OnDestroy); until then it still compares non-null.
 		public static void Destroy(Object obj) { if (Alive(obj)) PlayerLoop.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) PlayerLoop.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -86,8 +86,6 @@ namespace UnityEngine
 		// Every GameObject of the loaded scenes (DontDestroyOnLoad ones too), active or not, in creation order.
 		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
-		public static int frameCount { get { return Time.frameCount; } }
-
 		// Frames for that long in unscaled time.
 		public static void Run(float seconds)
 		{
@@ -528,13 +526,6 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
 		{
 			invokes.Add(new InvokeCall { owner = owner, methodName = methodName, due = Time.timeValue + time, repeatRate = repeatRate });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeCall call in invokes)
-				if (call.owner == owner && (methodName == null || call.methodName == methodName))
-					call.cancelled = true;
 		}
 
 		static void RunInvokes()

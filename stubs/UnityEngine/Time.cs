@@ -6,7 +6,7 @@ namespace UnityEngine
 	public class Time
 	{
 		const float step = 1f / 60f;
-		internal static double timeValue, unscaledValue;
+		internal static double timeValue;
 		static int frames;
 
 		public static float timeScale { get; set; } = 1f;
@@ -14,20 +14,18 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return step; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get { return (float)timeValue; } }
-		public static float unscaledTime { get { return (float)unscaledValue; } }
 		public static int frameCount { get { return frames; } }
 
 		internal static void Advance()
 		{
 			frames++;
 			timeValue += deltaTime;
-			unscaledValue += step;
 		}
 
 		internal static void Reset()
 		{
 			frames = 0;
-			timeValue = unscaledValue = 0;
+			timeValue = 0;
 			timeScale = 1f;
 		}
 	}

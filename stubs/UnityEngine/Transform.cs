@@ -1,12 +1,11 @@
 // Stand-in for Unity's Transform: the hierarchy (parent, children, Find with '/' paths) and local/world
 // position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 _localPosition;
 		Quaternion _localRotation = Quaternion.identity;
@@ -39,9 +38,7 @@ namespace UnityEngine
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// A child by name or by path "B/C", inactive ones included.
 		public Transform Find(string n)
@@ -112,7 +109,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
