@@ -465,6 +465,7 @@ public class MainMenuManager : MonoBehaviour {
 				{
 					offset.z = Mathf.Clamp( offset.z += zoomSpeed * Time.deltaTime, -5.5f, -2.5f );
 				}
+				Camera.main.transform.position = new Vector3( Camera.main.transform.position.x, Camera.main.transform.position.y, offset.z );
 			}
 
 		}

@@ -204,15 +204,14 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Fact]
-	public void PinchingMovesTheZoomOffsetBothWaysWithinItsClamp()
+	public void PinchingMovesTheMainCameraBothWaysWithinTheZoomClamp()
 	{
-		MainMenuManager menu = OpenMainMenu();
-		System.Reflection.FieldInfo offset = typeof(MainMenuManager).GetField("offset", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		OpenMainMenu();
 
 		Run("pinch out");
-		Assert.Equal(-2.5f, ((Vector3)offset.GetValue(menu)).z);
+		Assert.Equal(new Vector3(0f, 1.2f, -2.5f), Camera.main.transform.position);
 		Run("pinch in");
-		Assert.Equal(-5.5f, ((Vector3)offset.GetValue(menu)).z);
+		Assert.Equal(new Vector3(0f, 1.2f, -5.5f), Camera.main.transform.position);
 	}
 
 	[Fact]

@@ -52,7 +52,7 @@ public static class MainMenuScene
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<GrayscaleEffect>().enabled = false;
-		mainCamera.transform.position = new Vector3(0f, 1.2f, -9f);
+		mainCamera.transform.position = new Vector3(0f, 1.2f, -4f);
 
 		// MainMenuManager's parent carries the grayscale effect and the loading indicator.
 		GameObject managerObject = Child(mainCamera, "MainMenuManager");
