@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
 		// The scripts' run-wide statics start over too.
 		XmasEvent.didShowEvent = false;
 		HalloweenEvent.didShowEvent = false;
+		MultiplayerManager.isMultiplayer = false;
 		typeof(NewFeatureManager).GetField("isFirstRun", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 		Scenes.RegisterAll();
 	}

@@ -251,7 +251,6 @@ public class MainMenuTests : MainMenuTest
 	// The stage-select screen is not in the first commit: the host goes on to the current stage.
 	[InlineData("FightButton", "BattleDistrict1")]
 	[InlineData("FightClubButton", "fightclub")]
-	[InlineData("ArenaButton", "Arena")]
 	public void FooterButtonsGoToTheirScenes(string button, string scene)
 	{
 		OpenMainMenu();
@@ -259,6 +258,29 @@ public class MainMenuTests : MainMenuTest
 		Run("click " + FOOTER + button);
 
 		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == scene, 10f));
+	}
+
+	[Fact]
+	public void ArenaFightsABattleWhoseWinGivesNoStageRewardsThenTheMenuEndsTheMatch()
+	{
+		OpenMainMenu();
+		int cash = pdata.cash;
+
+		// The arena screen is not in the first commit: the host sends the player's own team as the opponent.
+		Run("click " + FOOTER + "ArenaButton");
+		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "BattleDistrict1", 10f));
+		Assert.True(MultiplayerManager.isMultiplayer);
+		Assert.Equal("Tester", MultiplayerManager.instance.selectedOpponent.team[0].userName);
+		Assert.Null(GameObject.Find("DialogPopup"));
+		for (float t = 0f; t < 90f && GameObject.Find("WinPopup") == null; t += 0.25f)
+			Run("click AttackButton", "wait 0.25");
+
+		Assert.Equal("", Label("UI Root/EndScreen/WinPopup/Cash"));
+		Assert.Equal(cash, pdata.cash);
+		Assert.Equal(0, pdata.stageLevel);
+		Run("click Continue");
+		Assert.True(PlayerLoop.RunUntil(() => !MultiplayerManager.isMultiplayer, 10f));
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	// ---- Upgrades and the store ----

@@ -1,4 +1,5 @@
 using System.Reflection;
+using ExitGames.Client.Photon;
 using UnityEngine;
 using static Scenes;
 
@@ -18,6 +19,23 @@ public static class BattleScenes
 	static void BuildStageSelect()
 	{
 		Debug.Log("host: the stage-select screen is not in the first commit; going on to " + EndScreenManager.LOADING_SCENE);
+		Application.LoadLevel(EndScreenManager.LOADING_SCENE);
+	}
+
+	// The arena screen (matchmaking over the network) is not in the first commit either: stand in for
+	// it by marking the match multiplayer against an opponent whose team is the player's own active
+	// team, each member sent through Photon's encoding as it would travel, then go on to the current
+	// stage through the loading scene.
+	[Scene("Arena")]
+	static void BuildArena()
+	{
+		Debug.Log("host: the arena screen is not in the first commit; the opponent is the player's own active team, sent through Photon's encoding; going on to " + EndScreenManager.LOADING_SCENE);
+		MultiplayerManager.isMultiplayer = true;
+		Opponent opponent = new Opponent();
+		PlayerDataController playerDataController = PlayerDataController.instance;
+		for (int i = 0; i < playerDataController.GetActiveMembersCount; i++)
+			opponent.team.Add((CharacterData)Protocol.Deserialize(Protocol.Serialize(playerDataController.GetActiveMember(i))));
+		MultiplayerManager.instance.selectedOpponent = opponent;
 		Application.LoadLevel(EndScreenManager.LOADING_SCENE);
 	}
 
