@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -41,14 +40,6 @@ public class BattleTests : GameTest
 			Run("scene " + StageListingData.instance.GetCurrentStage().sceneName);
 		Assert.True(PlayerLoop.RunUntil(() => SpawnManager.isShowTime, 30f));
 		Assert.True(PlayerLoop.RunUntil(() => !SpawnManager.isSomethingHappening, 30f));
-	}
-
-	// Presses attack every quarter second until done.
-	static void AttackUntil(Func<bool> done, float maxSeconds)
-	{
-		for (float t = 0f; t < maxSeconds && !done(); t += 0.25f)
-			Run("click AttackButton", "wait 0.25");
-		Assert.True(done());
 	}
 
 	[Fact]

@@ -44,6 +44,14 @@ public abstract class GameTest : IDisposable
 		return output;
 	}
 
+	// Presses attack every quarter second until done.
+	protected static void AttackUntil(Func<bool> done, float maxSeconds)
+	{
+		for (float t = 0f; t < maxSeconds && !done(); t += 0.25f)
+			Run("click AttackButton", "wait 0.25");
+		Assert.True(done());
+	}
+
 	public void Dispose()
 	{
 		PlayerLoop.Reset();

@@ -272,8 +272,7 @@ public class MainMenuTests : MainMenuTest
 		Assert.True(MultiplayerManager.isMultiplayer);
 		Assert.Equal("Tester", MultiplayerManager.instance.selectedOpponent.team[0].userName);
 		Assert.Null(GameObject.Find("DialogPopup"));
-		for (float t = 0f; t < 90f && GameObject.Find("WinPopup") == null; t += 0.25f)
-			Run("click AttackButton", "wait 0.25");
+		AttackUntil(() => GameObject.Find("WinPopup") != null, 90f);
 
 		Assert.Equal("", Label("UI Root/EndScreen/WinPopup/Cash"));
 		Assert.Equal(cash, pdata.cash);
