@@ -910,6 +910,7 @@ public class CharacterData
 		sDataInstance.Delete ("exp" + uid);
 		sDataInstance.Delete ("index" + uid);
 		sDataInstance.Delete ("statMap" + uid);
+		sDataInstance.Delete ("characterStatType" + uid);
 		sDataInstance.Delete ("statUpgradeMap" + uid);
 		sDataInstance.Delete ("itemMap" + uid);
 		sDataInstance.Delete ("equippedPet" + uid);

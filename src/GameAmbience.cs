@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GameAmbience : MonoBehaviour
@@ -42,7 +43,7 @@ public class GameAmbience : MonoBehaviour
             this._averagePeriodMap = new Dictionary<string, float>();
             for (int i = 0; i < averagePeriodHash.Length; i += 2)
             {
-                this._averagePeriodMap.Add(averagePeriodHash[i], float.Parse(averagePeriodHash[i + 1]));
+                this._averagePeriodMap.Add(averagePeriodHash[i], float.Parse(averagePeriodHash[i + 1], CultureInfo.InvariantCulture));
             }
         }
 
@@ -138,13 +139,14 @@ public class GameAmbience : MonoBehaviour
             return this._currentLoopingAmbience;
         }
         // Plays only when the value changes, so assigning the same Audio again does not restart
-        // it.
+        // it; the previous loop stops, and null leaves none playing.
         set
         {
             if (this._currentLoopingAmbience != value)
             {
+                if (this._currentLoopingAmbience != null) this._currentLoopingAmbience.Stop();
                 this._currentLoopingAmbience = value;
-                this._currentLoopingAmbience.Play();
+                if (value != null) this._currentLoopingAmbience.Play();
             }
         }
     }
@@ -181,7 +183,7 @@ public class GameAmbience : MonoBehaviour
 
                     // Columns 4 to 7 hold periods; the part of each header after '-' becomes the
                     // period key, so a header without '-' throws.
-                    this._ambienceAudioMap.Add(ambienceDatum[0], new Audio(ambienceDatum[0], audio, float.Parse(ambienceDatum[2]), bool.Parse(ambienceDatum[3]), headers[4].Split('-')[1], ambienceDatum[4], headers[5].Split('-')[1], ambienceDatum[5], headers[6].Split('-')[1], ambienceDatum[6], headers[7].Split('-')[1], ambienceDatum[7]));
+                    this._ambienceAudioMap.Add(ambienceDatum[0], new Audio(ambienceDatum[0], audio, float.Parse(ambienceDatum[2], CultureInfo.InvariantCulture), bool.Parse(ambienceDatum[3]), headers[4].Split('-')[1], ambienceDatum[4], headers[5].Split('-')[1], ambienceDatum[5], headers[6].Split('-')[1], ambienceDatum[6], headers[7].Split('-')[1], ambienceDatum[7]));
                 }
             }
             return this._ambienceAudioMap;
@@ -214,8 +216,11 @@ public class GameAmbience : MonoBehaviour
         }
         set
         {
-            // Stops the crowd swell so it cannot write depthVolume over the new relative volume.
+            // Stops the crowd swell so it cannot write depthVolume over the new relative volume,
+            // and puts the crowd back to its normal depth.
             this.StopCoroutine("StartDynamicCrowdCheerCoroutine");
+            Audio crowd;
+            if (this.ambienceAudioMap.TryGetValue("Dynamic Crowd", out crowd)) crowd.depthVolume = 1f;
 
             this._relativeVolume = value;
 
@@ -312,10 +317,10 @@ public class GameAmbience : MonoBehaviour
         // ...then lerp volume from 5x to 1x for a duration of "dur".
         for (float t = 0f; (t += Time.deltaTime) < dur; )
         {
-            // The loop exits before t reaches dur, so the last value written is a little above 1,
-            // never exactly 1.
             au.depthVolume = Mathf.Lerp(5f, 1f, Mathf.Clamp01(t / dur));
             yield return new WaitForEndOfFrame();
         }
+        // The loop exits before t reaches dur, so the swell ends exactly on 1x here.
+        au.depthVolume = 1f;
     }
 }

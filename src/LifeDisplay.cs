@@ -98,10 +98,12 @@ public class LifeDisplay : MonoBehaviour
         else if (enemyList.IndexOf(enemy) != 0)
         {
             enemyList.Insert(0, enemy);
-            enemyHealthSliders[0].SetValue(targetValue, false);
+            // The oldest entry beyond the display slots drops out of the list.
+            if (enemyList.Count > enemyStatsList.Count) enemyList.RemoveAt(enemyStatsList.Count);
+            enemyHealthSliders[0].SetValue(currentValue, false);
         }
 
-        // Goes no further than slot 3, so a fifth enemy or more gets no entry.
+        // Goes no further than slot 3: the list holds one enemy a slot.
         for (int i = Mathf.Min(enemyList.Count - 1, 3); i > 0; --i)
         {
             enemyStatsList[i].SetActive(true);

@@ -327,7 +327,7 @@ public class SpawnManager : MonoBehaviour
         {
             float spawnRatio = spawnDistribution [elementCounter++];
 
-            nextSpawnCount = Mathf.RoundToInt(_currentStage.enemyCount * spawnRatio);
+            nextSpawnCount = Mathf.Max(1, Mathf.RoundToInt(_currentStage.enemyCount * spawnRatio));
 
             if (playerDataController.isGDAPMode) {
                 nextSpawnCount = 1;

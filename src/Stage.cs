@@ -25,7 +25,7 @@ public class Stage
 	// Typed by IntroSequenceManager when the stage starts.
 	public string districtName { get; private set; }
 	public string stageName { get; private set; }
-	// Every enemy fought, the leader included; at least 2, so that the first 30 % wave is not empty.
+	// Every enemy fought, the leader included; at least 1 (a wave brings one enemy or more).
 	public int enemyCount { get; private set; }
 	// The last enemy is the rival gang's leader, and the last wave brings him in.
 	public bool isLeader { get; private set; }

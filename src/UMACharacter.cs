@@ -162,10 +162,11 @@ public class UMACharacter : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		foreach (Renderer r in gameObject.GetComponentsInChildren<Renderer>()) {
 			foreach (Material mat in r.sharedMaterials) {
-				// Only the two-sided transparent UMA shader maps to a transparent shader; every
-				// other material gets the mobile bumped shader. Shader.Find returns null if the
+				// Only the two-sided transparent UMA shader maps to a transparent shader, and a
+				// material it already mapped stays transparent; every other material gets the mobile
+				// bumped shader. Shader.Find returns null if the
 				// shader is not in the build.
-				if (mat.shader.name == "UMA/TransparentTwoSided") {
+				if (mat.shader.name == "UMA/TransparentTwoSided" || mat.shader.name == "Legacy Shaders/Transparent/Diffuse") {
 					mat.shader = Shader.Find("Legacy Shaders/Transparent/Diffuse");
 				} else {
 					mat.shader = Shader.Find("Mobile/Bumped Diffuse");
@@ -189,9 +190,10 @@ public class UMACharacter : MonoBehaviour {
 	public bool isSantaSetEquipped = false;
 
 	/// <summary>
-	/// Flags are only ever set to true here, never cleared.
+	/// Clears every flag, then sets the one of the set worn now.
 	/// </summary>
 	public void CheckEquippedSet() {
+		isCyborgSetEquipped = isWolverineSetEquipped = isBatmanSetEquipped = isDraculaSetEquipped = isSantaSetEquipped = false;
 		string itemID = cdata.GetItem (ItemType.Headgear);
 		Item itemHeadgear = ItemListingData.instance.GetSpecificItem (PlayerDataController.instance.GetItemIDFromItemCharacterMap (itemID, cdata.uid));
 		itemID = cdata.GetItem (ItemType.UpperBody);

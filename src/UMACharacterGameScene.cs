@@ -580,7 +580,7 @@ public class UMACharacterGameScene : UMACharacter
 		GameObject leftLowArmJoint = transform.Find (hipsPath + "/LowerBack/Spine/Spine1/LeftShoulder/LeftArm/LeftForeArm").gameObject;
 		CharacterJoint leftLowArmCharacterJoint = leftLowArmJoint.AddComponent<CharacterJoint> ();
 		leftLowArmCharacterJoint.anchor = Vector3.zero;
-		leftLowArmCharacterJoint.axis = new Vector3 (0, 0, 0);
+		leftLowArmCharacterJoint.axis = new Vector3 (-1, 0, 0);
 		leftLowArmCharacterJoint.swingAxis = new Vector3 (0, 0, -1);
 		leftLowArmCharacterJoint.lowTwistLimit = new SoftJointLimit { limit = -90, bounciness = 0, contactDistance = 0 };
 		leftLowArmCharacterJoint.highTwistLimit = new SoftJointLimit { limit = 0, bounciness = 0, contactDistance = 0 };

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,13 @@ public class BattleTests : GameTest
 		pdata.AddMemberDefaultGang("Hero");
 		pdata.stageLevel = stageLevel;
 		return pdata;
+	}
+
+	// Puts a stage listing row of that many level-1 enemies at the first stage level.
+	static void SetFirstStageEnemyCount(int enemyCount)
+	{
+		List<Stage> stages = (List<Stage>)typeof(StageListingData).GetField("stages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StageListingData.instance);
+		stages[FIRST_STAGE] = new Stage(("BattleDistrict1,District 1,Stage 1-1," + enemyCount + ",False,0,Morning,Tyler,1,30,100").Split(','));
 	}
 
 	static CBattleManager battle { get { return CBattleManager.GetInstance(); } }
@@ -176,6 +185,23 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void LifeDisplayKeepsOneEnemyASlotWhenFiveAreHit()
+	{
+		SetFirstStageEnemyCount(17);
+		NewGang(FIRST_STAGE);
+		StartFight();
+		List<CAIEnemy> wave = ActiveEnemies();
+		Assert.Equal(5, wave.Count);
+
+		foreach (CAIEnemy enemy in wave)
+			enemy.TakeDamage(1f);
+		wave[2].TakeDamage(1000f);
+
+		Assert.Equal(new[] { wave[4], wave[3], wave[1] }, LifeDisplay.instance.enemyList);
+		Assert.Null(GameObject.Find("LifeDisplay/Enemy3"));
+	}
+
+	[Fact]
 	public void IntroTypesTheDistrictAndStageAtTheStageStart()
 	{
 		NewGang(FIRST_STAGE);
@@ -245,10 +271,45 @@ public class BattleTests : GameTest
 		CAIEnemy enemy = ActiveEnemies()[0];
 		AttackUntil(() => !enemy.gameObject.activeSelf, 20f);
 		Assert.Equal(2.5f, crowd.volume, 3);
+		// A new relative volume ends the cheer at the crowd's normal depth.
+		battle.gameAmbience.relativeVolume = 0.5f;
+		Assert.Equal(0.25f, crowd.volume, 3);
+		battle.gameAmbience.relativeVolume = 1f;
 
 		// The car horn sounds about every 20 s in the morning, each time at a random depth.
 		Assert.Equal(0.6f, carHorn.volume, 3);
 		Assert.True(PlayerLoop.RunUntil(() => carHorn.volume < 0.6f, 30f));
+	}
+
+	[Fact]
+	public void AmbienceReadsItsVolumesUnderADecimalCommaLocale()
+	{
+		CultureInfo culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.NumberDecimalSeparator = ",";
+		culture.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo previous = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = culture;
+		try
+		{
+			NewGang(FIRST_STAGE);
+			Run("scene BattleDistrict1");
+			Assert.Equal(0.6f, GameObject.Find("GameAmbience/source1").GetComponent<AudioSource>().volume, 3);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = previous;
+		}
+	}
+
+	[Fact]
+	public void OneEnemyStageBringsItInTheFirstWave()
+	{
+		SetFirstStageEnemyCount(1);
+		NewGang(FIRST_STAGE);
+		StartFight();
+
+		Assert.Single(ActiveEnemies());
+		AttackUntil(() => GameObject.Find("WinPopup") != null, 60f);
 	}
 
 	[Fact]

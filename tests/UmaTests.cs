@@ -94,6 +94,9 @@ public class UmaTests : GameTest
 			Assert.Equal(side.limb, hips.Find("LowerBack/Spine/Spine1/LeftShoulder/LeftArm/LeftBicepCollider").gameObject.layer);
 			Assert.Equal(side.limb, hips.Find("RightUpLeg/RightLeg/RightLowerLegCollider").gameObject.layer);
 			Assert.NotNull(hips.Find("RightUpLeg/RightLeg").GetComponent<CharacterJoint>());
+			// The elbows twist about the same axis.
+			Transform spine1 = hips.Find("LowerBack/Spine/Spine1");
+			Assert.Equal(spine1.Find("RightShoulder/RightArm/RightForeArm").GetComponent<CharacterJoint>().axis, spine1.Find("LeftShoulder/LeftArm/LeftForeArm").GetComponent<CharacterJoint>().axis);
 		}
 	}
 
@@ -107,6 +110,12 @@ public class UmaTests : GameTest
 
 		Assert.True(go.GetComponent<UMACharacterMainMenu>().isCyborgSetEquipped);
 		Assert.Equal(new[] { "HG0010", "UB0010", "LB0010", "FG0010", "Alex_Handgear", "Alex_Accessory" }, Worn(go));
+
+		// Another full set takes the flag over.
+		Wear(cdata, "HG0011", "UB0011", "LB0011", "FG0011");
+		go.GetComponent<UMACharacterMainMenu>().CheckEquippedSet();
+		Assert.True(go.GetComponent<UMACharacterMainMenu>().isWolverineSetEquipped);
+		Assert.False(go.GetComponent<UMACharacterMainMenu>().isCyborgSetEquipped);
 	}
 
 	[Fact]
@@ -163,8 +172,13 @@ public class UmaTests : GameTest
 		UMACharacter character = go.GetComponent<UMACharacter>();
 
 		character.Unequip(UMACharacterRecipeListingData.instance.GetDefaultSlotRecipe("Jiro", 0), string.Empty);
+		// A see-through overlay keeps a transparent shader.
+		Material overlay = go.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterials[0];
+		overlay.shader = Shader.Find("UMA/TransparentTwoSided");
+		Run("wait 0.1");
 
 		Assert.Equal("Jiro_BaseHeadgear", Worn(go)[0]);
+		Assert.Equal("Legacy Shaders/Transparent/Diffuse", overlay.shader.name);
 	}
 
 	[Fact]
