@@ -406,7 +406,7 @@ public class ExtortMapController : MonoBehaviour
             }
         }
 
-        int randomIndex = UnityEngine.Random.Range(0, SFXClips.Count() - 1);
+        int randomIndex = UnityEngine.Random.Range(0, SFXClips.Count());
         AudioClip randomClip = SFXClips[randomIndex];
         AudioManager.instance.play_sfx(randomClip, false);
 
@@ -432,14 +432,14 @@ public class ExtortMapController : MonoBehaviour
         {
             Dictionary<UI2DSprite, float> dic = new Dictionary<UI2DSprite, float>();
 
-            List<int> spriteIndeces = Enumerable.Range(0, sprites.Count-1).ToList();
+            List<int> spriteIndeces = Enumerable.Range(0, sprites.Count).ToList();
             // 1 or 2 sprites per flash.
             int spriteCount = UnityEngine.Random.Range(1, 3);
             int randomSprite = 0;
             
             for(int i = 0; i < spriteCount; i++)
             {
-                randomSprite = UnityEngine.Random.Range(0, spriteIndeces.Count - 1);
+                randomSprite = UnityEngine.Random.Range(0, spriteIndeces.Count);
                 // The horizontal offset is -220 to 219.
                 int randomPos = UnityEngine.Random.Range(-220, 220);
 

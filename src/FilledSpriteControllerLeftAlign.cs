@@ -15,11 +15,11 @@ public class FilledSpriteControllerLeftAlign : MonoBehaviour
     void Awake()
     {
         this.originalSprite = GetComponent<SpriteRenderer>().sprite;
-        for (int i = 0; i < (int)slice; i++)
+        for (int i = 0; i <= (int)slice; i++)
         {
-            // Slice i is i percent of the width, so with slice at 100, slice 50 of a 200 px sprite
-            // is 100 px wide; the divisor stays 100 whatever slice is.
-            Rect r = new Rect(0, 0, (originalSprite.rect.width * i) / 100, originalSprite.rect.height);
+            // Slice i is i/slice of the width, so with slice at 100, slice 50 of a 200 px sprite
+            // is 100 px wide and slice 100 is the whole sprite.
+            Rect r = new Rect(0, 0, (originalSprite.rect.width * i) / slice, originalSprite.rect.height);
 
             sliceBank.Add(Sprite.Create(originalSprite.texture,
             r, pivot, pixelsToScreen));
@@ -30,18 +30,17 @@ public class FilledSpriteControllerLeftAlign : MonoBehaviour
 
     public void Reset()
     {
-        // With reverse set this starts on the last slice, but the call below overrides it with
-        // slice 0.
+        // With reverse set this starts on the last slice (full), else on slice 0 (empty).
         GetComponent<SpriteRenderer>().sprite = sliceBank[reverse ? (sliceBank.Count - 1) : 0];
-        this.UpdateFilledMeter(0);
+        this.UpdateFilledMeter(reverse ? 1 : 0);
     }
 
     public void FillMeter(float r)
     {
-        // Ratio r maps to a slice index, e.g. 0.42 with slice 100 gives 42, clamped to 0..slice-1.
+        // Ratio r maps to a slice index, e.g. 0.42 with slice 100 gives 42, clamped to 0..slice.
         index = (int)(slice * r);
-        index = Mathf.Clamp(index, 0, (int)slice - 1);
-        for (int i = 0; i < index; i++)
+        index = Mathf.Clamp(index, 0, (int)slice);
+        for (int i = 0; i <= index; i++)
         {
             GetComponent<SpriteRenderer>().sprite = sliceBank[i];
         }
@@ -53,7 +52,7 @@ public class FilledSpriteControllerLeftAlign : MonoBehaviour
 
 
         index = (int)(slice * r);
-        index = Mathf.Clamp(index, 0, (int)slice - 1);
+        index = Mathf.Clamp(index, 0, (int)slice);
 
         // Guards against slice exceeding the number of slices built in Awake.
         if (index < sliceBank.Count)
@@ -65,7 +64,7 @@ public class FilledSpriteControllerLeftAlign : MonoBehaviour
     IEnumerator FillMeter(float r, bool c)
     {
         index = (int)(slice * r);
-        index = Mathf.Clamp(index, 0, (int)slice - 1);
+        index = Mathf.Clamp(index, 0, (int)slice);
         if (index < sliceBank.Count)
         {
             int i = 0;

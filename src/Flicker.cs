@@ -6,9 +6,9 @@ public class Flicker : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Both repeat every 1.5 s; right starts 1.5 s later, so the punches alternate.
+        // Both repeat every 1.5 s; right starts half a period later, so the punches alternate.
         InvokeRepeating("PunchLeft", 0.0f, 1.5f);
-        InvokeRepeating("PunchRight", 1.5f, 1.5f);
+        InvokeRepeating("PunchRight", 0.75f, 1.5f);
     }
 
     // Update is called once per frame

@@ -10,9 +10,8 @@ public class GUITextController : MonoBehaviour {
     {
         parent = transform.parent;
         selfTransform = transform;
-        // A zero repeat rate here effectively makes this a single call, placing the label before
-        // the first frame.
-        InvokeRepeating("TEST", 0, 0);
+        // A single call, placing the label before the first frame.
+        Invoke("TEST", 0);
 
     }
 

@@ -10,8 +10,8 @@ public class Glitch2 : MonoBehaviour
 
     private void Start()
     {
-        // Random.value is at most 1, so the clamp always gives a repeat interval of 1 second.
-        InvokeRepeating("EnableGlitch", 0, Mathf.Clamp(Random.value, 1, 3));
+        // A repeat interval between 1 and 3 seconds.
+        InvokeRepeating("EnableGlitch", 0, Random.Range(1f, 3f));
     }
 
     private void Update()

@@ -28,8 +28,8 @@ public class LoginButtonController : MonoBehaviour {
 				GenericPopupManager.instance.ShowInvalidNamePopup(Localization.Get("LoginError2"), .1f);
 				return;
 			}
-			pdataController.name = LoginManager.instance.textBox.text;
-			pdataController.AddMemberDefaultGang(pdataController.name = LoginManager.instance.textBox.text);
+			pdataController.name = text;
+			pdataController.AddMemberDefaultGang(pdataController.name = text);
 			LoginManager.instance.HideLoginItems();
 			Debug.Log("NAME " + PlayerDataController.instance.name);
 			// Disabled so an accepted name can't be submitted twice.

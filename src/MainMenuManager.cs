@@ -1015,13 +1015,15 @@ public class MainMenuManager : MonoBehaviour {
 
 	IEnumerator MakeOpaque( UI2DSprite sprite )
 	{
-		while( sprite.alpha < 1)
+		while( sprite.alpha < 0.99f)
 		{
 			// At 60 fps each frame closes about 4% of the gap: 0.25 becomes about 0.28 after one
-			// frame. Frames of 0.4 s or longer jump straight to 1.
+			// frame. Frames of 0.4 s or longer jump straight to 1. The lerp never quite reaches 1,
+			// so the last step is set.
 			sprite.alpha = Mathf.Lerp( sprite.alpha, 1, Time.deltaTime * 2.5f  );
 			yield return new WaitForEndOfFrame();
 		}
+		sprite.alpha = 1;
 	}
 
 	void ResetStatsDisplay()

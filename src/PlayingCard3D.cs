@@ -69,13 +69,13 @@ public class PlayingCard3D : MonoBehaviour {
 		// absolute angle.
 		iTween.RotateAdd( this.gameObject, flippedDownRot, 0.8f );
 
-		// Lifts by 0.03 for the first 0.4 s and lowers it for the next 0.4 s, matching the 0.8 s
-		// turn.
-		iTween.MoveTo( this.gameObject, iTween.Hash( "y", 0.03f, "time", 0.4f, "islocal", true ) );
+		// Lifts by 0.03 above where it was dealt for the first 0.4 s and lowers it back for the
+		// next 0.4 s, matching the 0.8 s turn.
+		iTween.MoveTo( this.gameObject, iTween.Hash( "y", dealedPos.y + flippedTopPos.y, "time", 0.4f, "islocal", true ) );
 		
 		yield return new WaitForSeconds( 0.4f );
 		
-		iTween.MoveTo( this.gameObject, iTween.Hash( "y", 0.0f, "time", 0.4f, "islocal", true ) );
+		iTween.MoveTo( this.gameObject, iTween.Hash( "y", dealedPos.y, "time", 0.4f, "islocal", true ) );
 
 		yield break;
 	}

@@ -18,12 +18,12 @@ public class EffectsTests : GameTest
 		Transform title = Find("OpeningScreen/Title");
 		float start = title.localPosition.x;
 
-		// Punched left at once and back within 0.15 s, then right 1.5 s later.
+		// Punched left at once and back within 0.15 s, then right 0.75 s later, between two lefts.
 		float left = 0f, right = 0f;
-		for (int frame = 0; frame < 100; frame++)
+		for (int frame = 0; frame < 85; frame++)
 		{
 			float dx = title.localPosition.x - start;
-			if (frame < 85)
+			if (frame < 40)
 				left = Math.Min(left, dx);
 			else
 				right = Math.Max(right, dx);
@@ -58,7 +58,7 @@ public class EffectsTests : GameTest
 		OpenUpgrades();
 		UI2DSprite sprite = Find("UpgradesPopup/Glitch/Sprite1").GetComponent<UI2DSprite>();
 
-		Assert.True(PlayerLoop.RunUntil(() => sprite.alpha < 1f, 10f));
+		Assert.True(PlayerLoop.RunUntil(() => sprite.alpha < 1f, 30f));
 		Assert.InRange(sprite.alpha, 0.5f, 0.8f);
 		Assert.NotNull(sprite.GetComponent<iTween>());
 		PlayerLoop.Run(0.15f);
