@@ -108,14 +108,15 @@ public class UmaTests : GameTest
 		Wear(cdata, "HG0010", "UB0010", "LB0010", "FG0010");
 		GameObject go = NewMenuCharacter(cdata);
 
-		Assert.True(go.GetComponent<UMACharacterMainMenu>().isCyborgSetEquipped);
+		UMACharacterMainMenu character = go.GetComponent<UMACharacterMainMenu>();
+		Assert.True(character.isCyborgSetEquipped);
 		Assert.Equal(new[] { "HG0010", "UB0010", "LB0010", "FG0010", "Alex_Handgear", "Alex_Accessory" }, Worn(go));
 
 		// Another full set takes the flag over.
 		Wear(cdata, "HG0011", "UB0011", "LB0011", "FG0011");
-		go.GetComponent<UMACharacterMainMenu>().CheckEquippedSet();
-		Assert.True(go.GetComponent<UMACharacterMainMenu>().isWolverineSetEquipped);
-		Assert.False(go.GetComponent<UMACharacterMainMenu>().isCyborgSetEquipped);
+		character.CheckEquippedSet();
+		Assert.True(character.isWolverineSetEquipped);
+		Assert.False(character.isCyborgSetEquipped);
 	}
 
 	[Fact]
