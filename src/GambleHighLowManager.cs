@@ -11,10 +11,6 @@ public class GambleHighLowManager : MonoBehaviour
 {
 	private const int MAX_TABLE_PLAYERS = 3;
 	private const float INITIAL_CHANCE_OF_WINNING = 0.5f;
-    /// <summary>
-    /// Also used as a 0.2 s delay in the dealing, clearing, guess and result tweens, so changing it
-    /// changes those timings.
-    /// </summary>
     private const float LOWEST_CHANCE_OF_WINNING = 0.2f;
     
 	private GameObject mainMenuShade;
@@ -145,7 +141,7 @@ public class GambleHighLowManager : MonoBehaviour
 		
 		SetRevealedCardValue();
 		cardRevealed3D.Deal();
-		yield return new WaitForSeconds(LOWEST_CHANCE_OF_WINNING);
+		yield return new WaitForSeconds(0.2f);
 
 		cardHidden3D.Deal();
 		yield return new WaitForSeconds(0.8f);
@@ -200,13 +196,13 @@ public class GambleHighLowManager : MonoBehaviour
 		cardHidden.Flip(null);
 		cardRevealed.Flip(null);
 		cardHidden3D.Flip();
-		yield return new WaitForSeconds(LOWEST_CHANCE_OF_WINNING);
+		yield return new WaitForSeconds(0.2f);
 
 		cardRevealed3D.Flip();
 		yield return new WaitForSeconds(0.6f);
 
 		cardHidden3D.Undeal();
-		yield return new WaitForSeconds(LOWEST_CHANCE_OF_WINNING);
+		yield return new WaitForSeconds(0.2f);
 
 		cardRevealed3D.Undeal();
 		yield return new WaitForSeconds(1.0f);
@@ -244,14 +240,14 @@ public class GambleHighLowManager : MonoBehaviour
 
 			// Gold is taken at once and is not returned on a loss.
 			PlayerDataController.instance.gold -= goldBet;
-			chanceOfWinning = 0.5f;
+			chanceOfWinning = INITIAL_CHANCE_OF_WINNING;
 		}
 		else
 		{
 			totalGoldWinnings -= goldBet;
 
 			chanceOfWinning -= 0.05f;
-			chanceOfWinning = Mathf.Clamp(chanceOfWinning, LOWEST_CHANCE_OF_WINNING, 0.5f);
+			chanceOfWinning = Mathf.Clamp(chanceOfWinning, LOWEST_CHANCE_OF_WINNING, INITIAL_CHANCE_OF_WINNING);
 		}
 
 		isBetting = true;
@@ -278,7 +274,7 @@ public class GambleHighLowManager : MonoBehaviour
 		highButtonCollider.enabled = false;
 		lowButtonCollider.enabled = false;
 		
-		TweenScale.Begin(highButtonCollider.gameObject, LOWEST_CHANCE_OF_WINNING, Vector3.one * 1.5f);
+		TweenScale.Begin(highButtonCollider.gameObject, 0.2f, Vector3.one * 1.5f);
 
 		// The hidden value is chosen only after the guess is made.
 		SetHiddenCardValue();
@@ -293,7 +289,7 @@ public class GambleHighLowManager : MonoBehaviour
 		highButtonCollider.enabled = false;
 		lowButtonCollider.enabled = false;
 
-		TweenScale.Begin(lowButtonCollider.gameObject, LOWEST_CHANCE_OF_WINNING, Vector3.one * 1.5f);
+		TweenScale.Begin(lowButtonCollider.gameObject, 0.2f, Vector3.one * 1.5f);
 
 		SetHiddenCardValue();
 		yield return new WaitForSeconds(0.4f);
@@ -384,7 +380,7 @@ public class GambleHighLowManager : MonoBehaviour
 		resultLabel.text = Localization.Get("Win");
 		resultLabel.gameObject.SetActive(true);
 		resultLabel.transform.localScale = Vector3.zero;
-		TweenScale.Begin(resultLabel.gameObject, LOWEST_CHANCE_OF_WINNING, Vector3.one);
+		TweenScale.Begin(resultLabel.gameObject, 0.2f, Vector3.one);
 
         AudioManager.instance.play_sfx("Audio/SFX2.0/Cash-Gold Rare", Vector3.zero, 1.0f);
     }
@@ -402,7 +398,7 @@ public class GambleHighLowManager : MonoBehaviour
 		resultLabel.text = Localization.Get("Lose");
 		resultLabel.gameObject.SetActive(true);
 		resultLabel.transform.localScale = Vector3.zero;
-		TweenScale.Begin(resultLabel.gameObject, LOWEST_CHANCE_OF_WINNING, Vector3.one);
+		TweenScale.Begin(resultLabel.gameObject, 0.2f, Vector3.one);
 
         AudioManager.instance.play_sfx("Audio/SFX2.0/Bet_Lose", Vector3.zero, 1.0f);
     }
