@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -28,7 +27,7 @@ public class GiftsManager : MonoBehaviour {
     public void ShowMechaBugmanSetReceiveConfirmation() {
         this.isReceivingItems = true;
         Sprite sprite = Resources.Load<Sprite>("Sprites/Gifts/giftbox");
-        GenericPopupManager.instance.ShowGiftReceivedPopup("RECEIVED GIFT", "MECHA BUGMAN SET", "You have received a free set", "This can only be received once", sprite, new Action(this.OnReceiveMechaBugmanSetOK), 0.1f);
+        GenericPopupManager.instance.ShowGiftReceivedPopup("RECEIVED GIFT", "MECHA BUGMAN SET", "You have received a free set", "This can only be received once", sprite, this.OnReceiveMechaBugmanSetOK, 0.1f);
     }
     /// <summary>
     /// The flag is set after the inventory save, so it is not saved by that call.
@@ -59,43 +58,40 @@ public class GiftsManager : MonoBehaviour {
     }
     private void ShowReceivedItem(Item receivedItem) {
         // Only nonzero stats and fields not equal to "NA" are listed, one per line.
-        string str = string.Empty;
+        string itemStatusMessage = string.Empty;
         if(receivedItem.attack != 0f) {
-            string text = str;
-            str = text + Localization.Get("Attack") + " + " + receivedItem.attack;
+            itemStatusMessage = itemStatusMessage + Localization.Get("Attack") + " + " + receivedItem.attack;
         }
         if(receivedItem.health != 0f) {
-            if(str != string.Empty) {
-                str += "\n";
+            if(itemStatusMessage != string.Empty) {
+                itemStatusMessage += "\n";
             }
-            string text2 = str;
-            str = text2 + Localization.Get("Health") + " + " + receivedItem.health;
+            itemStatusMessage = itemStatusMessage + Localization.Get("Health") + " + " + receivedItem.health;
         }
         if(receivedItem.critical != 0f) {
-            if(str != string.Empty) {
-                str += "\n";
+            if(itemStatusMessage != string.Empty) {
+                itemStatusMessage += "\n";
             }
-            string text3 = str;
-            str = text3 + Localization.Get("CriticalChance") + " + " + receivedItem.critical;
+            itemStatusMessage = itemStatusMessage + Localization.Get("CriticalChance") + " + " + receivedItem.critical;
         }
         if(receivedItem.specialEffect != "NA") {
-            if(str != string.Empty) {
-                str += "\n";
+            if(itemStatusMessage != string.Empty) {
+                itemStatusMessage += "\n";
             }
-            str = str + Localization.Get("Effect") + ": " + receivedItem.localizedSpecialEffect;
+            itemStatusMessage = itemStatusMessage + Localization.Get("Effect") + ": " + receivedItem.localizedSpecialEffect;
         }
         if(receivedItem.setName != "NA") {
-            if(str != string.Empty) {
-                str += "\n";
+            if(itemStatusMessage != string.Empty) {
+                itemStatusMessage += "\n";
             }
-            string text4 = Localization.Get("Set") + ": " + receivedItem.localizedSetName;
+            string setMessage = Localization.Get("Set") + ": " + receivedItem.localizedSetName;
             // When the localized text still holds the set id, the lookup is taken as failed and
             // the raw set name is used.
-            if(text4.Contains(receivedItem.setID)) {
-                str = str + Localization.Get("Set") + ": " + receivedItem.setName;
+            if(setMessage.Contains(receivedItem.setID)) {
+                itemStatusMessage = itemStatusMessage + Localization.Get("Set") + ": " + receivedItem.setName;
             }
             else {
-                str += text4;
+                itemStatusMessage += setMessage;
             }
         }
         string itemName = string.Empty;
@@ -120,7 +116,7 @@ public class GiftsManager : MonoBehaviour {
         else if(receivedItem.type == ItemType.Footgear) {
             itemSprite = Resources.Load<Sprite>("Textures/UI/Footgear/" + receivedItem.shopSpriteName);
         }
-        GenericPopupManager.instance.ShowItemReceivedPopup("RECEIVED ITEM", itemName, str, itemSprite, new Action(this.OnReceivedItem), 0.1f);
+        GenericPopupManager.instance.ShowItemReceivedPopup("RECEIVED ITEM", itemName, itemStatusMessage, itemSprite, this.OnReceivedItem, 0.1f);
     }
     private void OnReceiveMechaBugmanSetOK() {
         this.ReceiveMechaBugmanSet();
