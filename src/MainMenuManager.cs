@@ -978,7 +978,7 @@ public class MainMenuManager : MonoBehaviour {
 		if (PromotionManager.instance.CheckPromoIfAvailable()) {
 			// The store closes only in the closed callback, and only after Yes. Closing any other
 			// way keeps it open.
-			GenericPopupManager.instance.ShowExitInGamePopup(Localization.Get("ConfirmPromotionExit"), OnClickCloseStoreYes, null, OnCloseStoreConfimationPopupClose);
+			GenericPopupManager.instance.ShowExitInGamePopup(Localization.Get("ConfirmPromotionExit"), OnClickCloseStoreYes, null, OnCloseStoreConfirmationPopupClose);
 			return;
 		} else {
 			_HideStorePopUp();
@@ -1006,7 +1006,7 @@ public class MainMenuManager : MonoBehaviour {
 		GenericPopupManager.instance.HidePopup();
 	}
 
-	private void OnCloseStoreConfimationPopupClose() {
+	private void OnCloseStoreConfirmationPopupClose() {
 		if (didClickCloseStoreYes) {
 			didClickCloseStoreYes = false;
 			_HideStorePopUp();

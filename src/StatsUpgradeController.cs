@@ -95,7 +95,7 @@ public class StatsUpgradeController : MonoBehaviour {
 		int count = statsUpgradeElements.Length;
 		for(int i = 0; i < count; i++){
 			var element = statsUpgradeElements[i];
-			element.Initilialize();
+			element.Initialize();
 		}
 	}
 	#endregion

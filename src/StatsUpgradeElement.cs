@@ -81,14 +81,14 @@ public class StatsUpgradeElement : MonoBehaviour {
 	private UILabel _statsAddedLabel;
 	
 	void Awake(){
-		Initilialize();
+		Initialize();
 	}
 
 	/// <summary>
 	/// Children are found by path, so the prefab must keep these names. Every setter needs these
 	/// labels, which are null until this runs.
 	/// </summary>
-	public void Initilialize(){
+	public void Initialize(){
 		_slider = transform.FindChild("StatSlider").GetComponent<UISliderController>();
 		_bar = transform.FindChild("Indicator").GetComponent<FilledSpriteControllerLeftAlign>();
 		_currentStatsLabel = transform.FindChild("CurrentStats").GetComponent<UILabel>();

@@ -19,7 +19,7 @@ public class XmasEvent : MonoBehaviour
     GameObject eventPanel;
     GameObject eventPoster;
 
-    DateTime currenTime;
+    DateTime currentTime;
 
     /// <summary>
     /// Static, so it is shared by every instance and lasts for the app session. It is set only when
@@ -143,7 +143,7 @@ public class XmasEvent : MonoBehaviour
 
     bool CheckIfWithinEventPeriod()
     {
-        currenTime = DateTime.Now;
+        currentTime = DateTime.Now;
 
         DateTime eventStart = DateTime.Parse(eventDetails["event_start"][0]);
         DateTime eventEnd = DateTime.Parse(eventDetails["event_end"][0]);
@@ -151,7 +151,7 @@ public class XmasEvent : MonoBehaviour
         // Compares whole local dates with both ends inclusive, so a one-day event has equal start
         // and end. DateTime.Parse follows the device culture and throws on a missing key or
         // unparsable text.
-        if(currenTime.Date >= eventStart.Date && currenTime.Date <= eventEnd.Date)
+        if(currentTime.Date >= eventStart.Date && currentTime.Date <= eventEnd.Date)
         {
             PlayerDataController.instance.isXmasEvent = true;
             return true;
