@@ -937,55 +937,55 @@ public class CharacterData
 		//proper pet serialization
 		string petID = PlayerDataController.instance.GetPetIDFromPetOwners (tSource.equippedPet, tSource.uid);
 
-		byte[] b1 = Protocol.Serialize (tSource.uid);
-		byte[] b2 = Protocol.Serialize (tSource.userName);
-		byte[] b3 = Protocol.Serialize (tSource.characterName);
-		byte[] b4 = Protocol.Serialize (tSource.alterName);
-		byte[] b8 = Protocol.Serialize (tSource.modelName);
-		byte[] b9 = Protocol.Serialize (tSource.statMap);
-		byte[] b10 = Protocol.Serialize (tSource.statUpgradeMap);
-		byte[] b11 = Protocol.Serialize (tSource.characterStatType.ToString ());
-		byte[] b18 = Protocol.Serialize (map);
-		byte[] b19 = Protocol.Serialize (petID);
+		byte[] bytesUID = Protocol.Serialize (tSource.uid);
+		byte[] bytesUName = Protocol.Serialize (tSource.userName);
+		byte[] bytesCName = Protocol.Serialize (tSource.characterName);
+		byte[] bytesAName = Protocol.Serialize (tSource.alterName);
+		byte[] bytesModelName = Protocol.Serialize (tSource.modelName);
+		byte[] bytesStat = Protocol.Serialize (tSource.statMap);
+		byte[] bytesStatUpgrade = Protocol.Serialize (tSource.statUpgradeMap);
+		byte[] bytesStatType = Protocol.Serialize (tSource.characterStatType.ToString ());
+		byte[] bytesItemMap = Protocol.Serialize (map);
+		byte[] bytesPet = Protocol.Serialize (petID);
 
 		// Example: if the ten blobs total 200 bytes, the buffer is 200 + 40 + 8 = 248 bytes.
-		int length = b1.Length + b2.Length + b3.Length + b4.Length + b8.Length
-		             + b9.Length + b10.Length + b11.Length + b18.Length + b19.Length
+		int length = bytesUID.Length + bytesUName.Length + bytesCName.Length + bytesAName.Length + bytesModelName.Length
+		             + bytesStat.Length + bytesStatUpgrade.Length + bytesStatType.Length + bytesItemMap.Length + bytesPet.Length
 		             + 4 * 10 //length prefixes
 		             + 4 //level
 		             + 4; //index
 
 		bytes = new byte[length];
-		Protocol.Serialize (b1.Length, bytes, ref index);
-		Array.Copy (b1, 0, bytes, index, b1.Length);
-		index += b1.Length;
-		Protocol.Serialize (b2.Length, bytes, ref index);
-		Array.Copy (b2, 0, bytes, index, b2.Length);
-		index += b2.Length;
-		Protocol.Serialize (b3.Length, bytes, ref index);
-		Array.Copy (b3, 0, bytes, index, b3.Length);
-		index += b3.Length;
-		Protocol.Serialize (b4.Length, bytes, ref index);
-		Array.Copy (b4, 0, bytes, index, b4.Length);
-		index += b4.Length;
-		Protocol.Serialize (b8.Length, bytes, ref index);
-		Array.Copy (b8, 0, bytes, index, b8.Length);
-		index += b8.Length;
-		Protocol.Serialize (b9.Length, bytes, ref index);
-		Array.Copy (b9, 0, bytes, index, b9.Length);
-		index += b9.Length;
-		Protocol.Serialize (b10.Length, bytes, ref index);
-		Array.Copy (b10, 0, bytes, index, b10.Length);
-		index += b10.Length;
-		Protocol.Serialize (b11.Length, bytes, ref index);
-		Array.Copy (b11, 0, bytes, index, b11.Length);
-		index += b11.Length;
-		Protocol.Serialize (b18.Length, bytes, ref index);
-		Array.Copy (b18, 0, bytes, index, b18.Length);
-		index += b18.Length;
-		Protocol.Serialize (b19.Length, bytes, ref index);
-		Array.Copy (b19, 0, bytes, index, b19.Length);
-		index += b19.Length;
+		Protocol.Serialize (bytesUID.Length, bytes, ref index);
+		Array.Copy (bytesUID, 0, bytes, index, bytesUID.Length);
+		index += bytesUID.Length;
+		Protocol.Serialize (bytesUName.Length, bytes, ref index);
+		Array.Copy (bytesUName, 0, bytes, index, bytesUName.Length);
+		index += bytesUName.Length;
+		Protocol.Serialize (bytesCName.Length, bytes, ref index);
+		Array.Copy (bytesCName, 0, bytes, index, bytesCName.Length);
+		index += bytesCName.Length;
+		Protocol.Serialize (bytesAName.Length, bytes, ref index);
+		Array.Copy (bytesAName, 0, bytes, index, bytesAName.Length);
+		index += bytesAName.Length;
+		Protocol.Serialize (bytesModelName.Length, bytes, ref index);
+		Array.Copy (bytesModelName, 0, bytes, index, bytesModelName.Length);
+		index += bytesModelName.Length;
+		Protocol.Serialize (bytesStat.Length, bytes, ref index);
+		Array.Copy (bytesStat, 0, bytes, index, bytesStat.Length);
+		index += bytesStat.Length;
+		Protocol.Serialize (bytesStatUpgrade.Length, bytes, ref index);
+		Array.Copy (bytesStatUpgrade, 0, bytes, index, bytesStatUpgrade.Length);
+		index += bytesStatUpgrade.Length;
+		Protocol.Serialize (bytesStatType.Length, bytes, ref index);
+		Array.Copy (bytesStatType, 0, bytes, index, bytesStatType.Length);
+		index += bytesStatType.Length;
+		Protocol.Serialize (bytesItemMap.Length, bytes, ref index);
+		Array.Copy (bytesItemMap, 0, bytes, index, bytesItemMap.Length);
+		index += bytesItemMap.Length;
+		Protocol.Serialize (bytesPet.Length, bytes, ref index);
+		Array.Copy (bytesPet, 0, bytes, index, bytesPet.Length);
+		index += bytesPet.Length;
 		// level and index are written last with no length prefix, so Deserialize reads them as the
 		// final 8 bytes.
 		Protocol.Serialize (tSource.level, bytes, ref index);
@@ -1056,8 +1056,8 @@ public class CharacterData
 		CheckLength (lengthStatType, data, index);
 		byte[] bytesStatType = new byte [lengthStatType];
 		Array.Copy (data, index, bytesStatType, 0, lengthStatType);
-		string s11 = (string)Protocol.Deserialize (bytesStatType);
-		tRetrieved.characterStatType = (CharacterStatType)Enum.Parse (typeof(CharacterStatType), s11);
+		string statTypeName = (string)Protocol.Deserialize (bytesStatType);
+		tRetrieved.characterStatType = (CharacterStatType)Enum.Parse (typeof(CharacterStatType), statTypeName);
 		index += bytesStatType.Length;
 		int lengthItemMap;
 		Protocol.Deserialize (out lengthItemMap, data, ref index);

@@ -162,17 +162,17 @@ public class GameAmbience : MonoBehaviour
             {
                 this._ambienceAudioMap = new Dictionary<string, Audio>();
 
-                string[] files = (Resources.Load("TextAssets/AmbienceListing") as TextAsset).text.Split('\n');
+                string[] lines = (Resources.Load("TextAssets/AmbienceListing") as TextAsset).text.Split('\n');
 
-                string clipPathBase = files[1].Split(',')[0];
+                string clipPathBase = lines[1].Split(',')[0];
 
-                string[] headers = files[2].Split(',');
+                string[] headers = lines[2].Split(',');
 
                 // A trailing newline leaves an empty last row, and its missing columns make the
                 // indexing throw.
-                for (int i = 3; i < files.Length; ++i)
+                for (int i = 3; i < lines.Length; ++i)
                 {
-                    string[] ambienceDatum = files[i].Split(',');
+                    string[] ambienceDatum = lines[i].Split(',');
 
                     AudioSource audio = new GameObject("source" + (i - 3)).AddComponent<AudioSource>();
                     audio.transform.parent = this.transform;

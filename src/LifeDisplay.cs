@@ -31,7 +31,7 @@ public class LifeDisplay : MonoBehaviour
     public List<CUISlider> enemyHealthSliders = new List<CUISlider>();
     public List<UILabel> enemyNames = new List<UILabel>();
 
-    private float hideTimestamp = 9999;
+    private float hideTimer = 9999;
     void Start()
     {
         // Only the first instance registers, yet any destroyed instance clears the reference.
@@ -88,7 +88,7 @@ public class LifeDisplay : MonoBehaviour
     {
         StopCoroutine("HideEnemyDetails");
 
-        hideTimestamp = 0;
+        hideTimer = 0;
 
         if (enemyList.Contains(enemy))
         {
@@ -147,14 +147,14 @@ public class LifeDisplay : MonoBehaviour
     {
         for (int i = Mathf.Min(enemyList.Count - 1, 3); i > 0; --i)
         {
-            // hideTimestamp is shared with UpdateEnemyHP, which resets it to 0 on every hit.
-            while (hideTimestamp < .5f)
+            // hideTimer is shared with UpdateEnemyHP, which resets it to 0 on every hit.
+            while (hideTimer < .5f)
             {
-                hideTimestamp += Time.fixedDeltaTime;
+                hideTimer += Time.fixedDeltaTime;
                 yield return new WaitForEndOfFrame();
             }
 
-            hideTimestamp = 0;
+            hideTimer = 0;
 
             UI2DSprite sprite = enemyStatsList[i].GetComponent<UI2DSprite>();
 
@@ -172,9 +172,9 @@ public class LifeDisplay : MonoBehaviour
 
         }
 
-        while (hideTimestamp < 1.5f)
+        while (hideTimer < 1.5f)
         {
-            hideTimestamp += Time.fixedDeltaTime;
+            hideTimer += Time.fixedDeltaTime;
             yield return new WaitForEndOfFrame();
         }
 

@@ -14,22 +14,22 @@ public class LoginButtonController : MonoBehaviour {
 		// The button is chosen by a substring of its GameObject name; Submit is tested first.
 		if(gameObject.name.Contains("Submit"))
 		{
-			string text = LoginManager.instance.textBox.text.Trim();
+			string enteredName = LoginManager.instance.textBox.text.Trim();
 			// Compared case-insensitively, so the placeholder prompt in any case counts as no
 			// name.
-			if(string.IsNullOrEmpty(text) || text.ToUpper() == Localization.Get("TypeName").ToUpper())
+			if(string.IsNullOrEmpty(enteredName) || enteredName.ToUpper() == Localization.Get("TypeName").ToUpper())
 			{
 				Debug.LogError("NAME is either empty or \"Type Your Name Here\"");
 				GenericPopupManager.instance.ShowInvalidNamePopup(Localization.Get("LoginError1"), .1f);
 				return;
 			}
-			if(DialogueFilter.Instance.FilterName(text))
+			if(DialogueFilter.Instance.FilterName(enteredName))
 			{
 				GenericPopupManager.instance.ShowInvalidNamePopup(Localization.Get("LoginError2"), .1f);
 				return;
 			}
-			pdataController.name = text;
-			pdataController.AddMemberDefaultGang(pdataController.name = text);
+			pdataController.name = enteredName;
+			pdataController.AddMemberDefaultGang(pdataController.name = enteredName);
 			LoginManager.instance.HideLoginItems();
 			Debug.Log("NAME " + PlayerDataController.instance.name);
 			// Disabled so an accepted name can't be submitted twice.

@@ -19,7 +19,7 @@ public class OpeningScreenController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		TransitionManager pmm = TransitionManager.instance;
+		TransitionManager transitionManager = TransitionManager.instance;
 		
 		// The first controller to run Start keeps the static slot.
 		if (instance == null) {

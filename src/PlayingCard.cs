@@ -77,21 +77,21 @@ public class PlayingCard : MonoBehaviour {
 		// next Flip goes the other way.
 		isFlippedUp = !isFlippedUp;
 
-		Quaternion rot;
-		Quaternion halfRot;
+		Quaternion edgeOnRot;
+		Quaternion endRot;
 
 		// Both directions turn edge-on at 90 degrees first; only the end angle differs, 180 for
 		// face up and 0 for face down.
 		if( isFlippedUp ) {
-			rot = Quaternion.Euler( 0, 90, 0 );
-			halfRot = Quaternion.Euler( 0, 180, 0 );
+			edgeOnRot = Quaternion.Euler( 0, 90, 0 );
+			endRot = Quaternion.Euler( 0, 180, 0 );
 		}
 		else {
-			rot = Quaternion.Euler( 0, 90, 0 );
-			halfRot = Quaternion.Euler( 0, 0, 0 );
+			edgeOnRot = Quaternion.Euler( 0, 90, 0 );
+			endRot = Quaternion.Euler( 0, 0, 0 );
 		}
 
-		TweenRotation.Begin( this.gameObject, 0.2f, rot );
+		TweenRotation.Begin( this.gameObject, 0.2f, edgeOnRot );
 		yield return new WaitForSeconds( 0.2f );
 
 		// The sprite and contents swap while the card is edge-on, so the change is hidden.
@@ -106,7 +106,7 @@ public class PlayingCard : MonoBehaviour {
 			cardLabel.gameObject.SetActive( false );
 		}
 
-		TweenRotation.Begin( this.gameObject, 0.2f, halfRot );
+		TweenRotation.Begin( this.gameObject, 0.2f, endRot );
 		// Waits 0.6 s though the tween takes 0.2 s, so the callback fires about 0.4 s after the
 		// card settles.
 		yield return new WaitForSeconds( 0.6f );

@@ -422,15 +422,15 @@ public class SpawnManager : MonoBehaviour
     {
         int totalEnemiesToSpawn = nextSpawnCount;
 
-        List<Vector3[]> enemySpawnPoints0 = new List<Vector3[]>();
-        List<Vector3[]> enemySpawnPoints1 = new List<Vector3[]>();
+        List<Vector3[]> transitionPositions = new List<Vector3[]>();
+        List<Vector3[]> spawnPositions = new List<Vector3[]>();
 
         for (int i = 0; i < _enemyTransitionPoints.Length; i ++)
         {
             // Each point yields one random position per enemy in the wave, indexed by sptCounter.
             // The leader's extra slot uses index nextSpawnCount - 1, so it stays in range.
-            enemySpawnPoints0.Add(_enemyTransitionPoints[i].GetRandomPoints(totalEnemiesToSpawn));
-            enemySpawnPoints1.Add(_enemySpawnPoints[i].GetRandomPoints(totalEnemiesToSpawn));
+            transitionPositions.Add(_enemyTransitionPoints[i].GetRandomPoints(totalEnemiesToSpawn));
+            spawnPositions.Add(_enemySpawnPoints[i].GetRandomPoints(totalEnemiesToSpawn));
 		}
 
         // Counts the whole wave, including the leader, and EnemyDead counts it down.
@@ -459,7 +459,7 @@ public class SpawnManager : MonoBehaviour
             CAIEnemy enemy = _sceneEnemies[enemyIndex];
 
             //Posisi spawn
-            enemy.position = enemySpawnPoints0[sptFarIndex % 2][sptCounter];
+            enemy.position = transitionPositions[sptFarIndex % 2][sptCounter];
 
             if (MultiplayerManager.isMultiplayer) {
                 enemy.ApplyStatsMultiplier(1f);
@@ -483,11 +483,11 @@ public class SpawnManager : MonoBehaviour
 			if (isShowTime)
 			{
                 enemy.LookAt(targetPlayerController.position);
-                enemy.position = enemySpawnPoints1[sptFarIndex % 2][sptCounter];
+                enemy.position = spawnPositions[sptFarIndex % 2][sptCounter];
             }
             else {
 
-                enemy.GhostMoveTo(enemySpawnPoints1[sptFarIndex % 2][sptCounter]);
+                enemy.GhostMoveTo(spawnPositions[sptFarIndex % 2][sptCounter]);
             }
 
             _activeEnemies.Add(enemy);
@@ -501,7 +501,7 @@ public class SpawnManager : MonoBehaviour
         }
         
         if (isLeaderTime) {
-            _leader.position = enemySpawnPoints1[sptFarIndex % 2][sptCounter];
+            _leader.position = spawnPositions[sptFarIndex % 2][sptCounter];
             _leader.ApplyStatsMultiplier(1.2f * prestigeEnemyStatMultiplier);
             StaticUtilities.SetGameObjectActive(_leader, true);
             _leader.StopUpdateState();
@@ -603,16 +603,16 @@ public class SpawnManager : MonoBehaviour
 
     //Function buat ngatur posisi enemy di saat waktu showtime / sebelum battle
     private Vector3 StabelizedPosition(Vector3 pos){
-        Ray enemyPos = new Ray (pos + Vector3.up, Vector3.down);
-        RaycastHit enemyPosHit;
+        Ray groundRay = new Ray (pos + Vector3.up, Vector3.down);
+        RaycastHit groundHit;
 
         // Casts down 10 units from one unit above against the given layer mask. If the first hit
         // is an audience or crowd collider, the original position is kept.
-        if (Physics.Raycast (enemyPos, out enemyPosHit, 10, -21667841) 
-			&& enemyPosHit.collider.name != "AudienceCollider" && enemyPosHit.collider.name != "CrowdCollider")
+        if (Physics.Raycast (groundRay, out groundHit, 10, -21667841) 
+			&& groundHit.collider.name != "AudienceCollider" && groundHit.collider.name != "CrowdCollider")
 			
         {
-            return enemyPosHit.point;
+            return groundHit.point;
         } else {
             return pos;
         }
@@ -702,7 +702,7 @@ public class SpawnManager : MonoBehaviour
         } else if (_activeEnemies.Count == 0) {
             return null;
         } else {
-            float closestEnemy = float.MaxValue;
+            float closestDistance = float.MaxValue;
             CAIEnemy closestEnemyReference = _activeEnemies [0];
 
             for (int i = 0; i < _activeEnemies.Count; i++) {
@@ -710,8 +710,8 @@ public class SpawnManager : MonoBehaviour
 
 				// When no other enemy is visible, the first enemy is returned. Every enemy needs a
 				// Renderer in its children.
-				if (distance < closestEnemy && _activeEnemies [i].GetComponentInChildren<Renderer>().isVisible) {
-                    closestEnemy = distance;
+				if (distance < closestDistance && _activeEnemies [i].GetComponentInChildren<Renderer>().isVisible) {
+                    closestDistance = distance;
                     closestEnemyReference = _activeEnemies [i];
                 }
             }

@@ -11,10 +11,10 @@ public class TapToStandUp : MonoBehaviour {
 	public float interval;
 	
 	float t = 0;
-	bool b = false;
+	bool isFingerTap2Shown = false;
 
-	public void SetActive(bool flag) {
-		gameObject.SetActive(flag);
+	public void SetActive(bool active) {
+		gameObject.SetActive(active);
 	}
 	
 	/// <summary>
@@ -22,10 +22,10 @@ public class TapToStandUp : MonoBehaviour {
 	/// </summary>
 	void OnEnable() {
 		t = 0;
-		b = true;
+		isFingerTap2Shown = true;
 		tapLabel.fontSize = (int)tapLabelFontSizeRange.y;
-		fingerTap1.SetActive(!b);
-		fingerTap2.SetActive(b);
+		fingerTap1.SetActive(!isFingerTap2Shown);
+		fingerTap2.SetActive(isFingerTap2Shown);
 	}
 	
 	void Update() {
@@ -33,10 +33,10 @@ public class TapToStandUp : MonoBehaviour {
 		
 		// Flips state every interval. t restarts at zero, so leftover time is dropped.
 		if(t >= interval) {
-			tapLabel.fontSize = (int)(b ? tapLabelFontSizeRange.x : tapLabelFontSizeRange.y);
-			fingerTap1.SetActive(b);
-			fingerTap2.SetActive(!b);
-			b = !b;
+			tapLabel.fontSize = (int)(isFingerTap2Shown ? tapLabelFontSizeRange.x : tapLabelFontSizeRange.y);
+			fingerTap1.SetActive(isFingerTap2Shown);
+			fingerTap2.SetActive(!isFingerTap2Shown);
+			isFingerTap2Shown = !isFingerTap2Shown;
 			t = 0;
 		}
 	}

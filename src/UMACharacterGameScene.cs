@@ -43,11 +43,11 @@ public class UMACharacterGameScene : UMACharacter
 	/// </summary>
 	private void SetLayers()
 	{
-		GameObject go_1 = transform.Find ("Root").gameObject;
-		go_1.layer = 28;
+		GameObject rootBone = transform.Find ("Root").gameObject;
+		rootBone.layer = 28;
 
-		GameObject go_2 = transform.Find (hipsPath + "/LowerBack").gameObject;
-		go_2.layer = 22;
+		GameObject lowerBackBone = transform.Find (hipsPath + "/LowerBack").gameObject;
+		lowerBackBone.layer = 22;
 
 		// The match is case-insensitive, so "Enemy_01" and "myENEMY" both count as enemies. Every
 		// other name is treated as the player.
@@ -656,10 +656,10 @@ public class UMACharacterGameScene : UMACharacter
 			return trans;
 		}
 
-		Transform hasRigidbody = FindParentRigidbodyTransform (trans.parent);
-		if (hasRigidbody != null)
+		Transform parentWithRigidbody = FindParentRigidbodyTransform (trans.parent);
+		if (parentWithRigidbody != null)
 		{
-			return hasRigidbody;
+			return parentWithRigidbody;
 		}
 
 		return null;
