@@ -358,12 +358,10 @@ public class CharacterData
 		// divided by 5. With 12 points the upgrade level is 2, so the result is
 		// GetUpgradeStatValue(2) × 2.4.
 		float statUpgrade = GetStatUpgrade (type);
-		float mPartition = DEFAULT_MPARTITION;
-		float percUpgrade = statUpgrade / mPartition;
+		float percUpgrade = statUpgrade / DEFAULT_MPARTITION;
 
-		float ukey = characterListingData.statDefaultsMap [type].GetUpgradeStatValue (Mathf.FloorToInt (GetStatUpgradeLevel (type)));
-		float a = ukey;
-		float result = a * percUpgrade;
+		float upgradeStat = characterListingData.statDefaultsMap [type].GetUpgradeStatValue (Mathf.FloorToInt (GetStatUpgradeLevel (type)));
+		float result = upgradeStat * percUpgrade;
 
 		return result;
 	}

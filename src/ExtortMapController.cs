@@ -336,7 +336,6 @@ public class ExtortMapController : MonoBehaviour
 	private IEnumerator GlowAnimation(UIPanel glowPanel)
 	{
 		glowPanel.gameObject.SetActive(true);
-		float alpha = 0;
 		float increment = .03f;
         // Rises 0.03 and falls 0.025 every 0.015 s, and keeps going until the popup closes.
         while (isPopupOnScreen)
@@ -357,7 +356,6 @@ public class ExtortMapController : MonoBehaviour
     private IEnumerator ResolveAnimation(UIPanel flashPanel)
     {
 		EffectsPanel.gameObject.SetActive(true);
-        float alpha = 0;
         float increment = .075f;
 
         // Starting at 0.9 reaches 1 on the second step, which hides SpritePanel. It then fades by
@@ -387,8 +385,6 @@ public class ExtortMapController : MonoBehaviour
 	{
         SetRandomSprites();
 		EffectsPanel.gameObject.SetActive(true);
-		float alpha = 0;
-		float increment = .08f;
 
         EffectsPanel.alpha = 1;
 		

@@ -245,7 +245,6 @@ public class MainMenuManager : MonoBehaviour {
 		// Every enabled directional light in the loaded scene is switched off. Other light types
 		// keep their state, and the single light created below takes the place of the scene's own.
 		Light[] lights = scenePrefab.GetComponentsInChildren<Light>();
-		bool hasDirectionalLight = false;
 		for (int i = 0; i < lights.Length; i++) {
 			if (lights[i].enabled) {
 				lights[i].enabled = !(lights[i].type == LightType.Directional);
@@ -1147,8 +1146,7 @@ public class MainMenuManager : MonoBehaviour {
 			// didClickStore is cleared first so only the Store button leads to the store.
 			GenericPopupManager.instance.ShowInsufficientCashPopup(Localization.Get("YouNeed") + " " + ( _buyPrice - playerDataController.cash ).ToString("C0") + " " + Localization.Get("MoreToUpgrade"), OnClickInsufficientCashOK, OnClickInsufficientCashStore, OnCloseInsufficientCashPopup);
 		} else {
-			bool isUpgradeAvailable = cdata.IsStatUpgradeAvailable( type );
-			if (isUpgradeAvailable) {
+			if (cdata.IsStatUpgradeAvailable( type )) {
                 Debug.LogWarning(cdata.GetStatUpgrade( type ));
                 playerDataController.cash -= _buyPrice;
 				// Each purchase adds exactly one level to the stat.
@@ -1349,8 +1347,6 @@ public class MainMenuManager : MonoBehaviour {
 	public void OnClickCheatPopulateMinions() {
 		CheatAddAllCharacters ();
 	}
-
-	private static Dictionary<string, int> vd;
 
 	bool didClickCheat;
 	public void OnClickCheatAllInOne() {

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Utilities;
 
@@ -11,19 +10,16 @@ public abstract class MonoSingleton<T> : EMonoBehaviour where T : MonoSingleton<
     public static bool hasInstance = false;
     public static T instance {
         get {
-            if(MonoSingleton<T>._instance == null) {
-                MonoSingleton<T>._instance = (UnityEngine.Object.FindObjectOfType(typeof(T)) as T);
+            if(_instance == null) {
+                _instance = (UnityEngine.Object.FindObjectOfType(typeof(T)) as T);
             }
-            if(MonoSingleton<T>._instance == null) {
-                MonoSingleton<T>._instance = new GameObject("Temp Instance of " + typeof(T).ToString(), new Type[]
-		{
-			typeof(T)
-		}).GetComponent<T>();
+            if(_instance == null) {
+                _instance = new GameObject("Temp Instance of " + typeof(T).ToString(), typeof(T)).GetComponent<T>();
             }
             // Set on every access, so it turns true as soon as instance is read, even if the
             // getter had to create one.
-            MonoSingleton<T>.hasInstance = true;
-            return MonoSingleton<T>._instance;
+            hasInstance = true;
+            return _instance;
         }
     }
     /// <summary>
@@ -31,6 +27,6 @@ public abstract class MonoSingleton<T> : EMonoBehaviour where T : MonoSingleton<
     /// shutdown.
     /// </summary>
     private void OnApplicationQuit() {
-        MonoSingleton<T>._instance = null;
+        _instance = null;
     }
 }
