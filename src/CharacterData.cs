@@ -506,8 +506,8 @@ public class CharacterData
 			//Gets Stat in Stat Upgrade Partition
 	public float GetStatPerStatUpgradePartition (StatType type)
 	{
-		// The upgrade level's whole value spread over 5 points. Costs at 488 are split the same
-		// way.
+		// The upgrade level's whole value spread over 5 points. GetStatUpgradePricePartition splits
+		// costs the same way.
 		return characterListingData.statDefaultsMap [type].GetUpgradeStatValue (Mathf.FloorToInt (GetStatUpgradeLevel (type))) / DEFAULT_MPARTITION;
 	}
 

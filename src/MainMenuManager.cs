@@ -830,7 +830,6 @@ public class MainMenuManager : MonoBehaviour {
 
 	void MoveItemsRight()
 	{
-		//step 1
 		for( int i = 0; i < goldItems.Count; i++ )
 		{
 			goldItems[i].transform.position = new Vector3( 2.5f, goldItems[i].transform.position.y, goldItems[i].transform.position.z );
