@@ -240,10 +240,10 @@ public class DataTests : GameTest
 	[Fact]
 	public void ItemsMissingFromInventoryOrListingAddNothing()
 	{
-		CharacterData leader = StartGang();
+		StartGang();
 		SaveData.instance.SetDictionary<string>("inventory", new Dictionary<string, string> { { "I1", "XX9999" } });
 		Restart();
-		leader = player.GetMainMember;
+		CharacterData leader = player.GetMainMember;
 		leader.SetItem(ItemType.Headgear, "I1");
 		leader.SetItem(ItemType.Footgear, "I7");
 

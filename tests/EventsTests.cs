@@ -136,7 +136,7 @@ public class EventsTests : MainMenuFeatureTest, IDisposable
 
 		Restart();
 		SaveData.instance.SetInt("NewFeatureCanShowAgain", 0);
-		MainMenuManager menu = OpenMainMenu();
+		OpenMainMenu();
 		Run("wait 1");
 		Assert.False(GenericPopupManager.instance.isActive);
 	}

@@ -23,12 +23,6 @@ public class ExtortTests : MainMenuFeatureTest
 		AdManager.Instance = null;
 	}
 
-	static string Extort(string district, int seed)
-	{
-		UnityEngine.Random.InitState(seed);
-		return Run("click " + district + "ExtortButton", BAR_FILLS, "dump");
-	}
-
 	// The saved cooldown end of district i, as ExtortMapController reads it back.
 	static DateTime SavedCooldown(int i)
 	{

@@ -15,7 +15,7 @@ public static class GambleScene
 		GameObject anchor = Child(gacha, "CenterAnchor");
 		Child(anchor, "Background");
 
-		GamblePopupManager popups = AddGamblePopup();
+		AddGamblePopup();
 
 		GameObject managerObject = new GameObject("GambleHighLowManager");
 		managerObject.SetActive(false);

@@ -9,8 +9,6 @@ using static Scenes;
 // are added by their own scene parts, which wire their MainMenuManager fields and footer buttons.
 public static class MainMenuScene
 {
-	// The 14 gang leaders' first names: each gang has its scene Scene_<name>.
-	static readonly string[] LEADERS = { "Alex", "Tyler", "Joey", "Jiro", "Allie", "Zodiac", "Joe", "Jose", "Oscar", "Jollie", "Patrick", "Mother", "Cat", "Ninja" };
 	// Points of a gang scene: the members and the unlockables stand on them.
 	const int SCENE_POINT_COUNT = 10;
 

@@ -33,9 +33,8 @@ public static partial class Scenes
 	public static void RegisterAll()
 	{
 		MethodInfo[] methods = typeof(Scenes).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).OrderBy(m => m.DeclaringType.Name + "." + m.Name).ToArray();
-		foreach (MethodInfo method in methods)
+		foreach (MethodInfo m in methods)
 		{
-			MethodInfo m = method;
 			SceneAttribute scene = m.GetCustomAttribute<SceneAttribute>();
 			if (scene != null)
 			{
@@ -50,10 +49,7 @@ public static partial class Scenes
 			PrefabAttribute prefab = m.GetCustomAttribute<PrefabAttribute>();
 			if (prefab != null)
 				foreach (string path in prefab.paths)
-				{
-					string p = path;
-					PlayerLoop.RegisterPrefab(p, () => (GameObject)m.Invoke(null, m.GetParameters().Length == 1 ? new object[] { p } : null));
-				}
+					PlayerLoop.RegisterPrefab(path, () => (GameObject)m.Invoke(null, m.GetParameters().Length == 1 ? new object[] { path } : null));
 		}
 	}
 

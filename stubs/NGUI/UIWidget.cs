@@ -12,7 +12,7 @@ public class UIWidget : UIRect
 	public override float alpha
 	{
 		get { return _color.a; }
-		set { Color c = _color; c.a = value; _color = c; }
+		set { _color.a = value; }
 	}
 
 	public Color color { get { return _color; } set { _color = value; } }

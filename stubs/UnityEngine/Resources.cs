@@ -24,9 +24,8 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			Type type = systemTypeInstance;
 			if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = LoadPrefab(path);

@@ -110,7 +110,7 @@ public class iTween : MonoBehaviour
 
 	static EaseType? Ease(Hashtable args)
 	{
-		return args.ContainsKey("easetype") ? (EaseType?)(EaseType)args["easetype"] : null;
+		return args.ContainsKey("easetype") ? (EaseType)args["easetype"] : null;
 	}
 
 	// The value under key, else the current value with "x", "y", "z" put in.
