@@ -20,7 +20,7 @@ public class DataTests : GameTest
 		return player.GetMainMember;
 	}
 
-	#region Jobs
+	#region Levelling, listings, saving and packing
 
 	[Fact]
 	public void AddXPLevelsUpSeveralTimesWithCarryOverAndSaves()

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in's player loop, through a first-commit script.
+// The engine stand-in's player loop, through one of the game's scripts.
 public class EngineLoopTests : GameTest
 {
 	// Turns its object 5 degrees a frame for 30 frames, from a coroutine Start.

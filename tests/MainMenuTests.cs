@@ -248,7 +248,7 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Theory]
-	// The stage-select screen is not in the first commit: the host goes on to the current stage.
+	// The stage-select screen is not among the game's scripts: the host goes on to the current stage.
 	[InlineData("FightButton", "BattleDistrict1")]
 	[InlineData("FightClubButton", "fightclub")]
 	public void FooterButtonsGoToTheirScenes(string button, string scene)
@@ -266,7 +266,7 @@ public class MainMenuTests : MainMenuTest
 		OpenMainMenu();
 		int cash = pdata.cash;
 
-		// The arena screen is not in the first commit: the host sends the player's own team as the opponent.
+		// The arena screen is not among the game's scripts: the host sends the player's own team as the opponent.
 		Run("click " + FOOTER + "ArenaButton");
 		Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == "BattleDistrict1", 10f));
 		Assert.True(MultiplayerManager.isMultiplayer);

@@ -47,7 +47,7 @@ public class TeamTests : MainMenuTest
 		return Enumerable.Range(0, pdata.GetActiveMembersCount).Select(i => pdata.GetActiveMember(i).uid).ToArray();
 	}
 
-	// ---- Jobs ----
+	// ---- Edit team, new troops and the fight club ----
 
 	[Fact]
 	public void BenchingAFighterForABenchedMemberReloadsTheMenuWithTheNewTeam()

@@ -13,23 +13,23 @@ public static class BattleScenes
 	// LifeDisplay's enemy entries.
 	const int ENEMY_ENTRIES = 4;
 
-	// The stage-select screen is not in the first commit: stand in for it by going on to the
+	// The stage-select screen is not among the game's scripts: stand in for it by going on to the
 	// loading scene, which loads the current stage.
 	[Scene("stageselect")]
 	static void BuildStageSelect()
 	{
-		Debug.Log("host: the stage-select screen is not in the first commit; going on to " + EndScreenManager.LOADING_SCENE);
+		Debug.Log("host: the stage-select screen is not among the game's scripts; going on to " + EndScreenManager.LOADING_SCENE);
 		Application.LoadLevel(EndScreenManager.LOADING_SCENE);
 	}
 
-	// The arena screen (matchmaking over the network) is not in the first commit either: stand in for
+	// The arena screen (matchmaking over the network) is not among the game's scripts either: stand in for
 	// it by marking the match multiplayer against an opponent whose team is the player's own active
 	// team, each member sent through Photon's encoding as it would travel, then go on to the current
 	// stage through the loading scene.
 	[Scene("Arena")]
 	static void BuildArena()
 	{
-		Debug.Log("host: the arena screen is not in the first commit; the opponent is the player's own active team, sent through Photon's encoding; going on to " + EndScreenManager.LOADING_SCENE);
+		Debug.Log("host: the arena screen is not among the game's scripts; the opponent is the player's own active team, sent through Photon's encoding; going on to " + EndScreenManager.LOADING_SCENE);
 		MultiplayerManager.isMultiplayer = true;
 		Opponent opponent = new Opponent();
 		PlayerDataController playerDataController = PlayerDataController.instance;

@@ -35,12 +35,12 @@ public static class OpeningScenes
 	[Scene("characterselect")]
 	static void BuildCharacterSelect()
 	{
-		// The gang-select screen is not in the first commit: stand in for it.
+		// The gang-select screen is not among the game's scripts: stand in for it.
 		PlayerDataController pdata = PlayerDataController.instance;
 		if (pdata.gangIndex == -1)
 		{
 			pdata.gangIndex = 0;
-			Debug.Log("host: no gang chosen and the gang-select screen is not in the first commit; chose gang 0");
+			Debug.Log("host: no gang chosen and the gang-select screen is not among the game's scripts; chose gang 0");
 		}
 		Scenes.AddGenericPopup();
 

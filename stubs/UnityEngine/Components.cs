@@ -200,6 +200,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-	// The namespace exists (a first-commit file imports it); nothing in it is used.
+	// The namespace exists (UMACharacterGameScene imports it); nothing in it is used.
 	internal class RenderingNamespace { }
 }
