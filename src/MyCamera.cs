@@ -74,14 +74,14 @@ public class MyCamera : MonoBehaviour
         else
         {
 
-           Vector3 v1 = transform.eulerAngles;
+           Vector3 yawAngles = transform.eulerAngles;
            // Third person drops the pitch and keeps only the yaw.
-           v1.x = 0;
-           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(v1), Time.deltaTime * 10);
-           Vector3 v2 = pivotTransform.localPosition;
+           yawAngles.x = 0;
+           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(yawAngles), Time.deltaTime * 10);
+           Vector3 pivotPosition = pivotTransform.localPosition;
            // Only x is recentred; y and z are kept.
-           v2.x = Mathf.Lerp(v2.x, 0, Time.deltaTime * 3);
-           pivotTransform.localPosition = v2;
+           pivotPosition.x = Mathf.Lerp(pivotPosition.x, 0, Time.deltaTime * 3);
+           pivotTransform.localPosition = pivotPosition;
            mainCamTrans.localPosition = Vector3.Lerp(mainCamTrans.localPosition, originalCameraPosition, Time.deltaTime * 3);
            protectCameraFromWallClip.FPS = false;
         }
