@@ -7,7 +7,7 @@ public class NewTroopButton : MonoBehaviour {
 	
 	public enum Buttons {RECRUIT, SELL};
 
-	public NewTroopButton.Buttons buttonID;
+	public Buttons buttonID;
 	public NewTroop troop;
 
 	void OnClick() {
